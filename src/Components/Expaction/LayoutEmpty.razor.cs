@@ -1,0 +1,11 @@
+using Microsoft.AspNetCore.Components;
+using Microsoft.AspNetCore.Components.Web;
+using System.Security.Claims;
+
+namespace SynoTia.Components.Expaction
+{
+    public partial class LayoutEmpty
+    {
+
+    }
+}

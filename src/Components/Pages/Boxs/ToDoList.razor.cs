@@ -1,0 +1,7 @@
+namespace SynoTia.Components.Pages.Boxs;
+
+using SynoTia.Components.Layout;
+
+public partial class ToDoList : AppComponnetBase
+{
+}
