@@ -64,7 +64,7 @@ namespace SynoTia.Components.Expaction
         /// Callers need a reference to this instance to call Show; it sets the state, renders right
         /// away, then starts two independent timers.
         /// </summary>
-        public void Show(string message, string imageUrl)
+        public void Show(string message, string imageUrl = null)
         {
             Message = message;
             ImageUrl = imageUrl;

@@ -4,8 +4,6 @@ using SynoTia.Components.Layout;
 using SynoTia.Models.ViewModels;
 using SynoTia.Services.Authentication;
 using SynoTia.Services.DTOs;
-using SynoTia.Services.Interface;
-using SynoTia.Services.Models;
 using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Components.Rendering;
 using Microsoft.AspNetCore.Components.Web;

@@ -17,7 +17,6 @@ using System.Reflection.Metadata.Ecma335;
 using System.Text.Json;
 using System.Threading.Tasks;
 using static System.Net.WebRequestMethods;
-using static SynoTia.Components.Pages.Public.Main;
 using SynoTia.Services.INavigationServices;
 
 namespace SynoTia.Components.Layout

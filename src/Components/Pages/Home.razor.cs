@@ -11,6 +11,7 @@ using Microsoft.AspNetCore.Components.Web;
 using Microsoft.JSInterop;
 using System.Net.Http.Json;
 using System.Timers;
+using static SynoTia.Components.Pages.Accounts.Favorites;
 
 namespace SynoTia.Components.Pages
 {

@@ -39,6 +39,15 @@ namespace SynoTia.Services.Authentication
             return await Task.FromResult(false);
         }
 
+        /// <summary>
+        /// Forgets the token that SignIn stored.
+        /// </summary>
+        public Task SignOut()
+        {
+            SettingMore.Token = null;
+            return Task.CompletedTask;
+        }
+
 
     }
 }

@@ -1,4 +1,5 @@
 using SynoTia.Components.Layout;
+using SynoTia.Services;
 using SynoTia.Services.DTOs.Products;
 using SynoTia.Services.Entities.Projects;
 

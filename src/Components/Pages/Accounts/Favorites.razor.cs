@@ -1,5 +1,5 @@
 using SynoTia.Components.Layout;
-using SynoTia.Services.DTOs.ProjectViewModel;
+using SynoTia.Services.DTOs.Products;
 using SynoTia.Services.DTOs;
 using System.Net.Http.Json;
 using System.Net.Http.Headers;

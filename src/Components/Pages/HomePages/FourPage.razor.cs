@@ -1,4 +1,4 @@
-using SynoTia.Services.DTOs.ProjectViewModel;
+using SynoTia.Services.DTOs.Products;
 using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Components.Web;
 using System;

@@ -1,5 +1,4 @@
 using SynoTia.Components.Layout;
-using SynoTia.Helpers;
 using SynoTia.Services;
 using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Components.Forms;
@@ -16,7 +15,6 @@ using System.Security.Claims;
 using System.Text.Json;
 using System.Threading.Tasks;
 using System.Timers;
-using static SynoTia.Helpers.Apimodels;
 namespace SynoTia.Components.Pages.Images;
 [Layout(typeof(FooterHasNoHeader))]
 [Route("/SalavatShomar")]

@@ -1,0 +1,7 @@
+namespace SynoTia.Services.DTOs
+{
+    public class TokenModel
+    {
+        public string Token { get; set; }
+    }
+}

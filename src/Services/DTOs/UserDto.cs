@@ -1,0 +1,7 @@
+namespace SynoTia.Services.DTOs
+{
+    public class UserDto
+    {
+        public string FullName { get; set; }
+    }
+}

@@ -1,0 +1,6 @@
+namespace SynoTia.Services.Entities.Categorys
+{
+    public class Category
+    {
+    }
+}

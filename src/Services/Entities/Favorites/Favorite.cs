@@ -1,0 +1,6 @@
+namespace SynoTia.Services.Entities.Favorites
+{
+    public class Favorite
+    {
+    }
+}

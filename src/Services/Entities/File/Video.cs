@@ -1,0 +1,6 @@
+namespace SynoTia.Services.Entities.File
+{
+    public class Video
+    {
+    }
+}

@@ -1,0 +1,6 @@
+namespace SynoTia.Services.Entities.Prices
+{
+    public class Subscription
+    {
+    }
+}

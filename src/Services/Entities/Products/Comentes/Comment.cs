@@ -1,0 +1,6 @@
+namespace SynoTia.Services.Entities.Products.Comentes
+{
+    public class Comment
+    {
+    }
+}

@@ -1,0 +1,7 @@
+namespace SynoTia.Services.Entities.Roles
+{
+    public class UserRole
+    {
+        public string RoleName { get; set; }
+    }
+}

@@ -1,0 +1,6 @@
+namespace SynoTia.Services.Entities.UsersAddress
+{
+    public class UserAddress
+    {
+    }
+}

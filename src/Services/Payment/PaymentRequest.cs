@@ -1,0 +1,6 @@
+namespace SynoTia.Services.Payment
+{
+    public class PaymentRequest
+    {
+    }
+}

@@ -1,0 +1,1 @@
+// The app's own scripts that its pages call (see README).
