@@ -24,23 +24,7 @@ namespace SynoTia
             builder.WebHost.UseStaticWebAssets();
 
             builder.Services.AddRazorComponents().AddInteractiveServerComponents();
-            builder.Services.AddAuthorizationCore();
-            builder.Services.AddBlazoredLocalStorage();
-            builder.Services.AddScoped(_ => new HttpClient
-            {
-                BaseAddress = new Uri(builder.Configuration["ApiBaseUrl"] ?? API.BaseUrl + "/")
-            });
-            builder.Services.AddScoped<AuthenticationStateProvider, CustomAuthenticationStateProvider>();
-            builder.Services.AddScoped<IsAuthentication>();
-            builder.Services.AddScoped<IPubSubService, PubSubService>();
-            builder.Services.AddScoped<INavigationService, NavigationService>();
-            builder.Services.AddScoped<ITTSService, TTSService>();
-            builder.Services.AddScoped<ICacheService, CacheService>();
-            builder.Services.AddScoped<DataService>();
-            builder.Services.AddScoped<VersionCheckService>();
-            builder.Services.AddScoped<ConnectivityService>();
-            builder.Services.AddSingleton<IConnectivity, Connectivity>();
-            builder.Services.AddSingleton<IMagnetometer, MagnetometerImplementation>();
+            AddAppServices(builder.Services, builder.Configuration);
 
             var app = builder.Build();
             app.UseStaticFiles();
@@ -48,6 +32,30 @@ namespace SynoTia
             app.UseAntiforgery();
             app.MapRazorComponents<App>().AddInteractiveServerRenderMode();
             app.Run();
+        }
+
+        /// <summary>
+        /// The services every page injects (AppComponnetBase) and those some pages inject.
+        /// </summary>
+        public static void AddAppServices(IServiceCollection services, IConfiguration configuration)
+        {
+            services.AddAuthorizationCore();
+            services.AddBlazoredLocalStorage();
+            services.AddScoped(_ => new HttpClient
+            {
+                BaseAddress = new Uri(configuration["ApiBaseUrl"] ?? API.BaseUrl + "/")
+            });
+            services.AddScoped<AuthenticationStateProvider, CustomAuthenticationStateProvider>();
+            services.AddScoped<IsAuthentication>();
+            services.AddScoped<IPubSubService, PubSubService>();
+            services.AddScoped<INavigationService, NavigationService>();
+            services.AddScoped<ITTSService, TTSService>();
+            services.AddScoped<ICacheService, CacheService>();
+            services.AddScoped<DataService>();
+            services.AddScoped<VersionCheckService>();
+            services.AddScoped<ConnectivityService>();
+            services.AddSingleton<IConnectivity, Connectivity>();
+            services.AddSingleton<IMagnetometer, MagnetometerImplementation>();
         }
     }
 }
