@@ -1,3 +1,4 @@
+using SynoTia.Services.Extations;
 using SynoTia.Components.Expaction;
 using SynoTia.Components.Layout;
 using Microsoft.AspNetCore.Components;
@@ -38,15 +39,7 @@ namespace SynoTia.Components.Pages.Boxs
                 var status = await Permissions.RequestAsync<Permissions.StorageWrite>();
                 if (status == PermissionStatus.Granted)
                 {
-                    // Fixed path on shared storage; a file of the same name is overwritten.
-                    var fullPath = $"/storage/emulated/0/HamehAbzars/{fileName}";
-                    string folderPath = Path.GetDirectoryName(fullPath);
-
-                    if (!Directory.Exists(folderPath))
-                    {
-                        Directory.CreateDirectory(folderPath);
-                    }
-                    await File.WriteAllBytesAsync(fullPath, imageData);
+                    var fullPath = await DeviceStorage.SaveAsync(fileName, imageData);
                     Console.WriteLine($"تصویر ذخیره شد: {fullPath}");
                 }
                 else

@@ -1,3 +1,4 @@
+using SynoTia.Services.Extations;
 using SynoTia.Components.Expaction;
 using SynoTia.Components.Layout;
 using Microsoft.AspNetCore.Components;
@@ -236,9 +237,8 @@ namespace SynoTia.Components.Pages.Convertor
                     return;
                 }
 
-                // This point is reached only after the permission was granted. The user is told
-                // that saving is supported only on Android.
-                await JS.InvokeVoidAsync("alert", "ذخیره فایل فقط در اندروید پشتیبانی می\u200Cشود.");
+                await DeviceStorage.SaveAsync(fileName, imageData);
+                await JS.InvokeVoidAsync("alert", "فایل ذخیره شد: " + fileName);
             }
             catch (Exception ex)
             {

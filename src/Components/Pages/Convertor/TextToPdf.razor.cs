@@ -1,3 +1,4 @@
+using SynoTia.Services.Extations;
 using SynoTia.Components.Expaction;
 using SynoTia.Components.Layout;
 using Microsoft.AspNetCore.Components;
@@ -641,6 +642,8 @@ namespace SynoTia.Components.Pages.Convertor
                     await JS.InvokeVoidAsync("alert", "ذخیره فایل مجاز نیست.");
                     return;
                 }
+                await DeviceStorage.SaveAsync(fileName, data);
+                await JS.InvokeVoidAsync("eval", $"document.getElementById('pdfStatus').innerText = 'ذخیره شد'");
             }
             catch (Exception ex)
             {

@@ -1,3 +1,4 @@
+using SynoTia.Services.Extations;
 using SynoTia.Components.Layout;
 using SynoTia.Components.Expaction;
 using Microsoft.AspNetCore.Components;
@@ -159,6 +160,8 @@ public partial class TextToWord : AppComponnetBase, IDisposable
 </html>";
 
             var bytes = Encoding.UTF8.GetBytes(style);
+            await DeviceStorage.SaveAsync(fileName, bytes);
+            await JS.InvokeVoidAsync("eval", "document.getElementById('wordStatus').innerText = 'ذخیره شد'");
         }
         catch (Exception ex)
         {

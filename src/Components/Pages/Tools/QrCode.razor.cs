@@ -1,3 +1,4 @@
+using SynoTia.Services.Extations;
 using SynoTia.Components.Expaction;
 using SynoTia.Components.Layout;
 using Microsoft.AspNetCore.Components;
@@ -81,7 +82,8 @@ namespace SynoTia.Components.Pages.Tools
                     return;
                 }
 
-               
+                await DeviceStorage.SaveAsync(fileName, imageData);
+                etk.Show("تصویر ذخیره شد", fileName);
             }
             catch (Exception ex)
             {
