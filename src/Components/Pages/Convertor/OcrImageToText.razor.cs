@@ -783,7 +783,7 @@ namespace SynoTia.Components.Pages.Convertor
         private async Task TriggerFileInput()
         {
             // فعال کردن input فایل به صورت دستی
-            await JSRuntime.InvokeVoidAsync("eval", "document.querySelector('.file-input-hidden input').click()");
+            await JSRuntime.InvokeVoidAsync("eval", "document.querySelector('input.file-input-hidden').click()");
         }
 
         /// <summary>
