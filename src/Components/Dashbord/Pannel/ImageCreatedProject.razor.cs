@@ -264,7 +264,7 @@ public class ImageCreatedProject : AppComponnetBase
     /// </summary>
     private Task<ProjectViewModel?> GetCurrentUser()
     {
-        return HttpClient.GetFromJsonAsync<ProjectViewModel>("GetProductID/" + Project_ID.ToString());
+        return HttpClient.GetFromJsonAsync<ProjectViewModel>("GetProjectID/" + Project_ID.ToString());
     }
 
     /// <summary>
@@ -273,7 +273,7 @@ public class ImageCreatedProject : AppComponnetBase
     /// </summary>
     private async Task RefreshProfileData()
     {
-        var reuslt = await HttpClient.GetFromJsonAsync<ProjectViewModel>($"GetProductID/{Project_ID}");
+        var reuslt = await HttpClient.GetFromJsonAsync<ProjectViewModel>($"GetProjectID/{Project_ID}");
         _productToDo = reuslt ?? new ProjectViewModel();
         var userData = await GetCurrentUser();
         _productToDo = userData ?? new ProjectViewModel();
