@@ -4,7 +4,7 @@
 // declares the same name itself (Login's setCookie) still runs and wins on its page.
 (function () {
     // Story images are served by the story host under this path (StoryModel.fileName appended).
-    const storyImageBase = 'https://api.shopapp.example/StoryImage/';
+    const storyImageBase = 'https://api.shopapp.example/Stories/';
 
     // Starts Swiper on every element matching selector, or updates the ones already started.
     function initSwipers(selector, options) {
