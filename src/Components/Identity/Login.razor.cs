@@ -427,9 +427,11 @@ namespace SynoTia.Components.Identity
 """);
             // The keyboard helpers move focus using nextElementSibling and previousElementSibling.
             // They depend on the four inputs being adjacent elements inside
-            // .form-verification-code, and the text nodes between them are skipped.
+            // .form-verification-code, and the text nodes between them are skipped. The body is a
+            // block, so a later visit in the same tab can declare its constants again.
             builder.AddMarkupContent(111, """
 <script>
+{
     var timeleft = 60;
     var downloadTimer = setInterval(function () {
         if (timeleft <= 0) {
@@ -519,6 +521,7 @@ namespace SynoTia.Components.Identity
             }
         })
     })
+}
 </script>
 """);
         }
