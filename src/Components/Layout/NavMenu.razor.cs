@@ -374,13 +374,14 @@ namespace SynoTia.Components.Layout
 
             builder.AddMarkupContent(51,
                 "<button type=\"button\" class=\"btn btnClose\" data-bs-dismiss=\"modal\" aria-label=\"Close\" b-giufdgy1c3><i class=\"ri-close-fill\" b-giufdgy1c3></i></button>\r\n\r\n                        \r\n                        ");
-            // The "my profile" button targets a modal by id, which has to exist elsewhere in the
-            // page.
+            // The wallet balance (GetBalanceWallet) heads the card; "my profile" opens the profile
+            // page (UserProfile).
             builder.AddMarkupContent(52,
-                "<div class=\"cover-balance bgColor\" b-giufdgy1c3><div class=\"un-balance\" b-giufdgy1c3><div class=\"content-balance\" b-giufdgy1c3><div class=\"head-balance\" b-giufdgy1c3></div></div></div>\r\n" +
-                "                            <button type=\"button\" class=\"btn btn-sm-size bg-white text-dark rounded-pill\" data-bs-toggle=\"modal\" data-bs-dismiss=\"modal\" data-bs-target=\"#mdllUploadItem\" b-giufdgy1c3>\r\n" +
+                "<div class=\"cover-balance bgColor\" b-giufdgy1c3><div class=\"un-balance\" b-giufdgy1c3><div class=\"content-balance\" b-giufdgy1c3><div class=\"head-balance\" b-giufdgy1c3>" +
+                $"<p b-giufdgy1c3>موجودی کیف پول</p><h3 b-giufdgy1c3>{(SettingMore.UserBasicDetail?.Amount ?? 0).ToString("N0", System.Globalization.CultureInfo.InvariantCulture)} تومان</h3></div></div></div>\r\n" +
+                "                            <a href=\"/edit-profile\" class=\"btn btn-sm-size bg-white text-dark rounded-pill\" b-giufdgy1c3>\r\n" +
                 "                                 پروفایل من\r\n" +
-                "                            </button></div>");
+                "                            </a></div>");
             builder.CloseElement();
         }
 
