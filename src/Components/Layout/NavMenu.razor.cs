@@ -451,7 +451,7 @@ namespace SynoTia.Components.Layout
             builder.AddMarkupContent(87, "\r\n                    ");
 
             builder.AddMarkupContent(88,
-                "<li class=\"nav-item\" b-giufdgy1c3><a class=\"nav-link\" href=\"AboutUsAbzar\" b-giufdgy1c3><div class=\"icon_current\" b-giufdgy1c3><i class=\"ri-file-info-line\" b-giufdgy1c3></i></div>\r\n" +
+                "<li class=\"nav-item\" b-giufdgy1c3><a class=\"nav-link\" href=\"/AboutUs\" b-giufdgy1c3><div class=\"icon_current\" b-giufdgy1c3><i class=\"ri-file-info-line\" b-giufdgy1c3></i></div>\r\n" +
                 "                            <div class=\"icon_active\" b-giufdgy1c3><i class=\"ri-file-info-fill\" b-giufdgy1c3></i></div>\r\n" +
                 "                            <span class=\"title_link\" b-giufdgy1c3>درباره همه ابزار</span></a></li>\r\n                    ");
 

@@ -1,7 +1,8 @@
 // The app's own scripts that its pages call (see README).
-// Only the functions that .NET or the markup calls and no page script defines live here. Each is
-// set on window (not declared with function/let/const at the top level), so a page script that
-// declares the same name itself (Login's setCookie) still runs and wins on its page.
+// Only the functions that .NET or the markup calls and no page script defines live here, and the
+// sidebar's link handler. Each function is set on window (not declared with function/let/const at
+// the top level), so a page script that declares the same name itself (Login's setCookie) still
+// runs and wins on its page.
 (function () {
     // Story images are served by the story host under this path (StoryModel.fileName appended).
     const storyImageBase = 'https://api.shopapp.example/Stories/';
@@ -103,6 +104,13 @@
         box.scrollTop = box.scrollHeight;
         setTimeout(function () { box.scrollTop = box.scrollHeight; }, 100);
     };
+
+    // NavMenu's sidebar is a Bootstrap modal whose links navigate inside the app (no page load
+    // takes the modal away), so following one of them closes it.
+    document.addEventListener('click', function (e) {
+        const link = e.target.closest('#mdllSidebar-connected a[href]');
+        if (link && typeof bootstrap !== 'undefined') bootstrap.Modal.getOrCreateInstance(link.closest('.modal')).hide();
+    });
 
     // NavMenu's logout (and any page where Login's own script has not run): sets a cookie for
     // the whole site that expires after exdays days.
