@@ -10,7 +10,7 @@ hosts="api.shop.example api.toolbox.example api.tools-portal.example api.shopapp
 
 # The code's outside hosts resolve to this machine.
 for h in $hosts; do
-  grep -qE "^127\.0\.0\.1[[:space:]].*[[:space:]]$h([[:space:]]|\$)" /etc/hosts || echo "127.0.0.1 $h" >> /etc/hosts
+  grep -qE "^127\.0\.0\.1([[:space:]].*)?[[:space:]]$h([[:space:]]|\$)" /etc/hosts || echo "127.0.0.1 $h" >> /etc/hosts
 done
 
 [ "${NO_BUILD:-}" = 1 ] || dotnet build SynoTia.sln -v q -nologo
