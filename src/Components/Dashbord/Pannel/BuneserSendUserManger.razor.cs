@@ -157,7 +157,7 @@ namespace SynoTia.Components.Dashbord.Pannel
                 else if (!string.IsNullOrEmpty(currentUser.Image))
                 {
                     childBuilder.OpenElement(84, "img");
-                    childBuilder.AddAttribute(85, "src", currentUser.Image);
+                    childBuilder.AddAttribute(85, "src", "https://api.toolstore.example/" + currentUser.Image);
                     childBuilder.AddAttribute(86, "class", "img-thumbnail mb-3");
                     childBuilder.AddAttribute(87, "style", "max-height: 200px; width: auto;");
                     childBuilder.AddAttribute(88, "alt", "Current Image");
