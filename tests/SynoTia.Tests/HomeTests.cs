@@ -1,3 +1,10 @@
+using System.Globalization;
+using System.Text.RegularExpressions;
+using Bunit;
+using Microsoft.Maui.Storage;
+using SynoTia.Components.Pages;
+using static Microsoft.Playwright.Assertions;
+
 namespace SynoTia.Tests;
 
 /// <summary>Home and the category pages, used in the browser against the servers' stand-in.</summary>
@@ -12,5 +19,77 @@ public class HomeTests(ProgramFixture program)
 
         await page.GetByText("ماشین حساب‌ها").First.WaitForAsync();
         await page.GetByText("تبدیل واحد").First.WaitForAsync();
+        await page.Locator("#stories .story-item").First.WaitForAsync();
+        var (fa, now) = (new PersianCalendar(), DateTime.Now);
+        await page.GetByText($"{fa.GetYear(now)}/{fa.GetMonth(now):00}/{fa.GetDayOfMonth(now):00}").WaitForAsync();
+    }
+
+    [Theory]
+    [InlineData(null, "تبدیل تاریخ", "/ConvertToDate")]
+    [InlineData(null, "مدیریت کارها", null)]
+    [InlineData("09120000002", "مدیریت کارها", "/ToDoList")]
+    public async Task Home_opens_a_project_or_asks_a_signed_out_user_to_sign_in(string phone, string project, string path)
+    {
+        var page = await program.NewPageAsync();
+        if (phone != null) await AdminTests.SignInAsync(page, phone);
+        await page.GotoAsync("/home");
+        await page.GetByText(project).First.ClickAsync();
+
+        if (path == null) await page.GetByText("نیاز به ورود").WaitForAsync();
+        else await Expect(page).ToHaveURLAsync(new Regex(path + "$"));
+    }
+
+    [Fact]
+    public async Task A_category_from_Home_lists_its_projects_and_opens_one()
+    {
+        var page = await program.NewPageAsync();
+        await page.GotoAsync("/home");
+        await page.Locator("a[href='/CategoryDetails/8']").ClickAsync();
+
+        await Expect(page.Locator(".product-title")).ToHaveTextAsync(new[] { "قیمت طلا و ارز", "محاسبه سود بانکی" });
+        await page.GetByText("محاسبه سود بانکی").First.ClickAsync();
+        await Expect(page).ToHaveURLAsync(new Regex("/Sood$"));
+    }
+
+    [Fact]
+    public async Task The_search_box_and_the_filter_modal_narrow_the_projects()
+    {
+        var page = await program.NewPageAsync();
+        await page.GotoAsync("/CategoryDetails");
+        await page.Locator("#content input").First.FillAsync("گفتار");
+        await Expect(page.Locator(".product-title")).ToHaveTextAsync(new[] { "متن به گفتار", "گفتار مرورگر" });
+
+        await page.Locator("button[data-bs-target='#mdllFilter']").ClickAsync();
+        var filter = page.Locator("#mdllFilter");
+        await filter.Locator("input.form-control").FillAsync("تبدیل");
+        await filter.Locator("li", new() { HasText = "تبدیل" }).Locator("input[type=checkbox]").CheckAsync();
+        await filter.GetByText("اعمال").ClickAsync();
+        await Expect(page.Locator(".product-title")).ToHaveTextAsync(new[] { "تبدیل واحد", "تبدیل تاریخ" });
+    }
+}
+
+public class HomeCacheTests : AppTestContext
+{
+    [Fact]
+    public void Home_shows_the_categories_kept_in_preferences_before_the_servers()
+    {
+        Services.AddScoped(_ => new HttpClient(new Server()) { BaseAddress = new Uri("https://api.shop.example/") });
+        Preferences.Set("categories", """[{"Category_ID":99,"CategoryName":"از حافظه"}]""");
+        try
+        {
+            var home = Render<Home>();
+            home.WaitForAssertion(() => Assert.Contains("از حافظه", home.Markup));
+            Assert.DoesNotContain("از سرور", home.Markup);
+        }
+        finally
+        {
+            Preferences.Clear();
+        }
+    }
+
+    private class Server : HttpMessageHandler
+    {
+        protected override Task<HttpResponseMessage> SendAsync(HttpRequestMessage request, CancellationToken token) =>
+            Task.FromResult(new HttpResponseMessage { Content = new StringContent(request.RequestUri.AbsolutePath == "/GetCategory" ? """[{"Category_ID":98,"CategoryName":"از سرور"}]""" : "[]", System.Text.Encoding.UTF8, "application/json") });
     }
 }

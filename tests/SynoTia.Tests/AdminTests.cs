@@ -1,0 +1,124 @@
+using System.Text.RegularExpressions;
+using Microsoft.Playwright;
+using static Microsoft.Playwright.Assertions;
+
+namespace SynoTia.Tests;
+
+/// <summary>The admin pages in the browser against the servers' stand-in; each test undoes what it adds.</summary>
+[Collection(ProgramCollection.Name)]
+public class AdminTests(ProgramFixture program)
+{
+    /// <summary>A 40×40 PNG (the stand-in's placeholder is 64×64).</summary>
+    private static readonly FilePayload Picture = new() { Name = "red.png", MimeType = "image/png", Buffer = Convert.FromBase64String("iVBORw0KGgoAAAANSUhEUgAAACgAAAAoCAIAAAADnC86AAAAL0lEQVR4nO3NMQ0AAAgDsCmZf1GIwQQJT5P+zbQvIhaLxWKxWCwWi8VisVgsFt9ZeDHWW9Qsx+IAAAAASUVORK5CYII=") };
+
+    [Fact]
+    public async Task DashbordPannel_adds_edits_and_deletes_a_category_once()
+    {
+        var page = await program.NewPageAsync();
+        await page.GotoAsync("/DashbordPannel");
+        var rows = page.Locator("tbody tr");
+        await rows.First.WaitForAsync();
+        var count = await rows.CountAsync();
+
+        await page.GetByText("اضافه کردن دسته‌بندی جدید").ClickAsync();
+        await page.Locator("form #file-input").SetInputFilesAsync(Picture);
+        var fields = page.Locator("form input.form-control");
+        await fields.Nth(0).FillAsync("دسته آزمون");
+        await fields.Nth(1).FillAsync("admin-test");
+        await page.Locator("form").GetByText("اضافه کردن", new() { Exact = true }).ClickAsync();
+        var row = rows.Filter(new() { HasText = "دسته آزمون" });
+        await Expect(row).ToHaveCountAsync(1);
+        await Expect(row.Locator("img")).ToHaveJSPropertyAsync("naturalWidth", 40);
+
+        await row.GetByText("ویرایش", new() { Exact = true }).ClickAsync();
+        await fields.Nth(0).FillAsync("دسته آزمون ویرایش شده");
+        await page.GetByText("ویرایش کردن").ClickAsync();
+        await Expect(row).ToHaveTextAsync(new Regex("ویرایش شده"));
+        await Expect(rows).ToHaveCountAsync(count + 1);
+
+        await row.GetByText("حذف").ClickAsync();
+        await Expect(rows).ToHaveCountAsync(count);
+    }
+
+    [Fact]
+    public async Task PageAppTool_shows_the_projects_of_the_category_chosen_in_the_panel()
+    {
+        var page = await program.NewPageAsync();
+        await page.GotoAsync("/DashbordPannel");
+        await page.Locator("tbody tr", new() { HasText = "مالی" }).GetByText("برنامه ها").ClickAsync();
+
+        await Expect(page.Locator(".item-card-gradual h3")).ToHaveTextAsync(new[] { "قیمت طلا و ارز", "محاسبه سود بانکی" });
+    }
+
+    [Fact]
+    public async Task ImageCreatedProject_sends_a_guest_to_login_and_replaces_adds_and_deletes_a_photo()
+    {
+        var page = await program.NewPageAsync();
+        await page.GotoAsync("/ImageCreatedProject/30");
+        await Expect(page).ToHaveURLAsync(new Regex("/login$"));
+        await SignInAsync(page, "09120000001");
+        await page.GotoAsync("/ImageCreatedProject/30");
+        var photos = page.Locator(".DivHeaders .uploaded-image:has(.ri-delete-bin-line) img");
+        await Expect(photos).ToHaveCountAsync(1);
+
+        await page.Locator("button:has(.ri-upload-2-fill)").ClickAsync();
+        await page.Locator("#file-input").SetInputFilesAsync(Picture);
+        await Expect(photos).ToHaveJSPropertyAsync("naturalWidth", 40);
+        await Expect(page.GetByText("تصویر با موفقیت آپلود شد!")).ToBeVisibleAsync();
+
+        await page.Locator("#file-inputUploud").SetInputFilesAsync(Picture);
+        await Expect(photos).ToHaveCountAsync(2);
+
+        await page.Locator("button:has(.ri-delete-bin-line)").Last.ClickAsync();
+        await Expect(photos).ToHaveCountAsync(1);
+    }
+
+    [Fact]
+    public async Task Banser_refuses_an_empty_name_then_adds_edits_and_deletes_a_banner_user()
+    {
+        var page = await program.NewPageAsync();
+        page.Dialog += (_, dialog) => dialog.AcceptAsync();
+        await page.GotoAsync("/DashbordPannel");
+        await page.GetByText("مدیریت بنر").ClickAsync();
+        var modal = page.Locator(".modal.show");
+        await page.Locator("button.btn-light", new() { HasText = "کاربر جدید" }).ClickAsync();
+        await modal.GetByText("ذخیره تغییرات").ClickAsync();
+        await Expect(modal.Locator("div.validation-message")).ToHaveTextAsync("نام الزامی است");
+
+        await modal.Locator("#name").FillAsync("بنر آزمون");
+        await modal.Locator("input[type=file]").SetInputFilesAsync(Picture);
+        await modal.Locator("img[alt=Preview]").WaitForAsync();
+        await modal.GetByText("ذخیره تغییرات").ClickAsync();
+        var row = page.Locator("tbody tr", new() { HasText = "بنر آزمون" });
+        await Expect(row.Locator("img")).ToHaveJSPropertyAsync("naturalWidth", 40);
+
+        await row.Locator("button.btn-outline-primary").ClickAsync();
+        await Expect(modal.Locator("img[alt='Current Image']")).ToHaveJSPropertyAsync("naturalWidth", 40);
+        await modal.Locator("#name").FillAsync("بنر آزمون ویرایش شده");
+        await modal.GetByText("ذخیره تغییرات").ClickAsync();
+        await Expect(row).ToHaveTextAsync(new Regex("ویرایش شده"));
+
+        await row.Locator("button.btn-outline-danger").ClickAsync();
+        await Expect(row).ToHaveCountAsync(0);
+    }
+
+    /// <summary>Signs in as a seed user: phone, ارسال کد, the code from the stand-in's SMS log, ورود.</summary>
+    internal static async Task SignInAsync(IPage page, string phone)
+    {
+        await page.GotoAsync("/Login");
+        await page.Locator("input[type=number]").FillAsync(phone);
+        await page.GetByText("ارسال کد").ClickAsync();
+        var boxes = page.Locator("input[type=tel]");
+        await boxes.First.ClickAsync();
+        var code = File.ReadLines(Path.Combine(ProgramFixture.RepositoryRoot, "stubs/Backend/.run/sms.txt")).Last(l => l.StartsWith(phone + " "))[^4..];
+        for (var i = 0; i < 4; i++)
+        {
+            // Let the page's select-on-focus timer run first, or it takes the focus back.
+            await Expect(boxes.Nth(i)).ToBeFocusedAsync();
+            await page.EvaluateAsync("() => new Promise(r => setTimeout(r, 20))");
+            await page.Keyboard.PressAsync(code[i].ToString());
+        }
+        await page.Locator("a", new() { HasText = "ورود" }).ClickAsync();
+        await Expect(page).Not.ToHaveURLAsync(new Regex("/login", RegexOptions.IgnoreCase));
+    }
+}
