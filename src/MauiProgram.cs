@@ -23,7 +23,10 @@ namespace SynoTia
             // Serves the framework's files (blazor.web.js) from the build output in any environment.
             builder.WebHost.UseStaticWebAssets();
 
-            builder.Services.AddRazorComponents().AddInteractiveServerComponents();
+            // The tools send their files' bytes from the page to .NET (saves); SignalR's 32 KB
+            // default would close the circuit on any image or PDF larger than that.
+            builder.Services.AddRazorComponents().AddInteractiveServerComponents()
+                .AddHubOptions(options => options.MaximumReceiveMessageSize = 64 * 1024 * 1024);
             AddAppServices(builder.Services, builder.Configuration);
 
             var app = builder.Build();
