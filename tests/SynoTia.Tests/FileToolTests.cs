@@ -1,0 +1,237 @@
+using System.Threading.Channels;
+using Bunit;
+using Microsoft.AspNetCore.Components.Web;
+using Microsoft.Playwright;
+using SynoTia.Components.Pages.Boxs;
+using SynoTia.Components.Pages.Tools;
+using SynoTia.Services.Extations;
+
+namespace SynoTia.Tests;
+
+/// <summary>The sensor pages; the stand-in sensors read these variables on each tick.</summary>
+public class SensorToolTests : AppTestContext
+{
+    private static readonly TimeSpan Wait = TimeSpan.FromSeconds(10);
+
+    [Theory]
+    [InlineData("0,0.6,0.8", "5", "#FFC107")]
+    [InlineData("0,0,0.4", "2", "#4CAF50")]
+    [InlineData("0,0,2", "10", "#F44336")]
+    public async Task Seismograph_shows_the_accelerometers_value_and_trace_until_stopped(string reading, string value, string colour)
+    {
+        Environment.SetEnvironmentVariable("MAUI_ACCELEROMETER", reading);
+        var page = Render<Seismograph>();
+        page.Find(".btn-success").Click();
+        page.WaitForAssertion(() => Assert.Equal(value, page.Find("p strong").TextContent), Wait);
+        Assert.Equal(colour, page.Find("polyline").GetAttribute("stroke"));
+
+        page.Find(".btn-danger").Click();
+        await Task.Delay(200); // readings already on their way
+        var trace = page.Find("polyline").GetAttribute("points");
+        await Task.Delay(300); // the sensor's own timer would have ticked
+        Assert.Equal(trace, page.Find("polyline").GetAttribute("points"));
+    }
+
+    [Theory]
+    [InlineData("100", "شرق | چرخش: 260°")]
+    [InlineData("350", "شمال | چرخش: 10°")]
+    [InlineData("200", "جنوب | چرخش: 160°")]
+    public void Compass_shows_the_direction_of_the_heading(string heading, string shown)
+    {
+        Environment.SetEnvironmentVariable("MAUI_COMPASS", heading);
+        var page = Render<Compasser>();
+        page.WaitForAssertion(() => Assert.Contains("جهت: " + shown, page.Find(".compass-direction").TextContent), Wait);
+    }
+
+    [Theory]
+    [InlineData("0,0,60", "50%")]
+    [InlineData("0,0,80", "100%")]
+    public async Task Magnetometer_shows_the_fields_rise_over_its_baseline(string reading, string shown)
+    {
+        Environment.SetEnvironmentVariable("MAUI_MAGNETOMETER", "0,0,50");
+        var page = Render<Magnetometered>();
+        await page.Find(".btn-primary").ClickAsync(new MouseEventArgs()); // reads the baseline, then measures
+        Environment.SetEnvironmentVariable("MAUI_MAGNETOMETER", reading);
+        page.WaitForAssertion(() => Assert.Equal(shown, page.Find(".percentage").TextContent), Wait);
+        page.Find(".btn-danger").Click();
+    }
+}
+
+/// <summary>The file and image tools, used in the browser.</summary>
+[Collection(ProgramCollection.Name)]
+public class FileToolTests(ProgramFixture program)
+{
+    // A 4×2 red PNG.
+    private static readonly byte[] Png = Convert.FromBase64String("iVBORw0KGgoAAAANSUhEUgAAAAQAAAACCAIAAADwyuo0AAAAEElEQVR42mP4z8AARwzIHABvqgf5aN2vpwAAAABJRU5ErkJggg==");
+    private readonly Channel<string> _alerts = Channel.CreateUnbounded<string>();
+
+    private static FilePayload Image(string name) => new() { Name = name, MimeType = "image/png", Buffer = Png };
+
+    /// <summary>Opens a tool as a user does (Home, the category if any, the project), or a route.</summary>
+    private async Task<IPage> OpenAsync(string category, string project, string route = "/home")
+    {
+        var page = await program.NewPageAsync();
+        page.Dialog += (_, d) => { _alerts.Writer.TryWrite(d.Message); d.AcceptAsync(); };
+        await page.GotoAsync(route);
+        if (project == null) return page;
+        if (category != null) await page.GetByText(category, new() { Exact = true }).First.ClickAsync();
+        await page.GetByText(project, new() { Exact = true }).First.ClickAsync();
+        return page;
+    }
+
+    private Task<string> AlertAsync() => _alerts.Reader.ReadAsync().AsTask().WaitAsync(TimeSpan.FromSeconds(15));
+
+    private static string Saved(string name) => Path.Combine(DeviceStorage.Folder, name);
+
+    private static string SavedSince(string pattern, DateTime time) =>
+        new DirectoryInfo(DeviceStorage.Folder).GetFiles(pattern).Single(f => f.LastWriteTime >= time).FullName;
+
+    /// <summary>Opens a JPEG in the page: width, height and the centre pixel's RGB.</summary>
+    private static Task<int[]> OpenJpegAsync(IPage page, byte[] bytes) => page.EvaluateAsync<int[]>(
+        @"async b => { const i = new Image(); i.src = 'data:image/jpeg;base64,' + b; await i.decode();
+          const x = new OffscreenCanvas(i.width, i.height).getContext('2d'); x.drawImage(i, 0, 0);
+          return [i.width, i.height, ...x.getImageData(i.width / 2, i.height / 2, 1, 1).data.slice(0, 3)]; }",
+        Convert.ToBase64String(bytes));
+
+    [Fact]
+    public async Task QrCode_draws_the_code_and_saves_its_png()
+    {
+        var page = await OpenAsync(null, "ساخت QR کد");
+        await page.FillAsync("#text-input", "https://example.com/toolsfile");
+        await page.ClickAsync("#download-btn");
+        await page.Locator(".toast-body").GetByText("تصویر ذخیره شد").WaitForAsync();
+
+        var drawn = await page.EvaluateAsync<string>("document.querySelector('#qrcode canvas').toDataURL('image/png').split(',')[1]");
+        Assert.Equal(drawn, Convert.ToBase64String(File.ReadAllBytes(Saved($"qrcode-{DateTime.UtcNow:yyyy-MM-dd}.png"))));
+    }
+
+    [Fact]
+    public async Task Point_draws_undoes_downloads_exports_and_clears()
+    {
+        var page = await OpenAsync("ابزارهای تصویر", "نقاشی");
+        await page.WaitForFunctionAsync("document.getElementById('drawingCanvas')?.width < 800"); // initCanvas ran
+        var canvas = page.Locator("#drawingCanvas");
+        Task Stroke() => canvas.DragToAsync(canvas, new() { SourcePosition = new() { X = 20, Y = 20 }, TargetPosition = new() { X = 200, Y = 100 } });
+        const string painted = "drawingCanvas.getContext('2d').getImageData(0, 0, 400, 300).data.some(v => v)";
+        await Stroke();
+        await page.ClickAsync("button[title='برگشت']");
+        await page.WaitForFunctionAsync("!" + painted);
+        await Stroke();
+
+        var download = await page.RunAndWaitForDownloadAsync(() => page.ClickAsync("button[title='ذخیره']"));
+        var png = Convert.ToBase64String(await File.ReadAllBytesAsync(await download.PathAsync()));
+        Assert.Equal(await page.EvaluateAsync<string>("drawingCanvas.toDataURL()"), "data:image/png;base64," + png);
+        Assert.True(await page.EvaluateAsync<bool>(painted));
+        var export = await page.RunAndWaitForPopupAsync(() => page.ClickAsync(".btn-export"));
+        Assert.EndsWith(png, await export.Locator("img").GetAttributeAsync("src"));
+        await page.ClickAsync("button[title='پاک کردن همه']");
+        await page.WaitForFunctionAsync("!" + painted);
+    }
+
+    [Fact]
+    public async Task ImageEditor_saves_the_edited_jpeg()
+    {
+        var page = await OpenAsync("ابزارهای تصویر", "ویرایشگر تصویر");
+        await page.Locator(".file-input").SetInputFilesAsync(Image("toolsfile.png"));
+        await page.WaitForFunctionAsync("document.querySelector('.preview-img img').naturalWidth == 4");
+        await page.ClickAsync("#grayscale");
+        await page.Locator(".slider input").FillAsync("100");
+        await page.ClickAsync("#right");
+        await page.ClickAsync(".save-img");
+        await page.Locator(".toast-body").GetByText("تصویر ذخیره شد").WaitForAsync();
+
+        var img = await OpenJpegAsync(page, File.ReadAllBytes(Saved($"edited-image-{DateTime.UtcNow:yyyy-MM-dd}.jpg")));
+        Assert.Equal([2, 4], img[..2]); // turned a quarter
+        Assert.True(Math.Abs(img[2] - img[3]) < 8 && Math.Abs(img[3] - img[4]) < 8, "grey, not " + string.Join(",", img));
+    }
+
+    [Fact]
+    public async Task ImageCompressor_downloads_the_compressed_jpeg()
+    {
+        var page = await OpenAsync("ابزارهای تصویر", "فشرده‌سازی تصویر");
+        await page.Locator("#fileInput").SetInputFilesAsync(Image("toolsfile.png"));
+        await page.Locator("#fileInfo").GetByText("toolsfile.png").WaitForAsync();
+        await page.ClickAsync("#compressBtn");
+        var download = await page.RunAndWaitForDownloadAsync(() => page.ClickAsync("#saveBtn"));
+
+        Assert.EndsWith(".jpg", download.SuggestedFilename);
+        var img = await OpenJpegAsync(page, await File.ReadAllBytesAsync(await download.PathAsync()));
+        Assert.Equal([4, 2], img[..2]);
+    }
+
+    [Fact]
+    public async Task ConvertToImage_writes_each_converted_image()
+    {
+        var names = new[] { Guid.NewGuid().ToString("N"), Guid.NewGuid().ToString("N") };
+        var page = await OpenAsync("ابزارهای تصویر", "تبدیل فرمت تصویر");
+        await page.Locator("#fileInput").SetInputFilesAsync(names.Select(n => Image(n + ".png")));
+        await page.SelectOptionAsync("#outputFormat", "image/jpeg");
+        await page.ClickAsync("#convertBtn");
+        await page.Locator(".btn-save").Nth(1).WaitForAsync();
+        foreach (var save in await page.Locator(".btn-save").AllAsync()) await save.ClickAsync();
+
+        foreach (var path in names.Select(n => Saved(n + ".jpeg")))
+        {
+            for (var i = 0; i < 100 && !(File.Exists(path) && File.ReadAllBytes(path) is [.., 0xFF, 0xD9]); i++) await Task.Delay(100);
+            Assert.Equal(4, (await OpenJpegAsync(page, File.ReadAllBytes(path)))[0]);
+        }
+    }
+
+    [Fact]
+    public async Task ExportToPdf_saves_one_page_per_image()
+    {
+        var page = await OpenAsync("متن و سند", "تصویر به PDF");
+        await page.Locator("#fileInput").SetInputFilesAsync([Image("a.png"), Image("b.png")]);
+        await page.Locator(".image-box").Nth(1).WaitForAsync();
+        await page.ClickAsync("#convertButton");
+
+        var name = (await AlertAsync()).Split(": ")[1]; // «فایل ذخیره شد: converted-….pdf»
+        var pdf = File.ReadAllText(Saved(name));
+        Assert.StartsWith("%PDF", pdf);
+        Assert.Contains("/Count 2", pdf);
+    }
+
+    [Fact]
+    public async Task TextToPdf_saves_the_pdf()
+    {
+        var started = DateTime.Now;
+        var page = await OpenAsync("متن و سند", "متن به PDF");
+        await page.FillAsync("#textInput", "سلام دنیا");
+        await page.SelectOptionAsync("#fontSize", "20");
+        await page.Locator("#textColor").FillAsync("#cc0000");
+        await page.ClickAsync(".btn-convert");
+        await page.Locator("#pdfStatus").GetByText("ذخیره شد").WaitForAsync();
+
+        Assert.StartsWith("%PDF", File.ReadAllText(SavedSince("TextToPdf_*.pdf", started)));
+    }
+
+    [Fact]
+    public async Task TextToWord_saves_the_doc_with_the_chosen_font_and_alignment()
+    {
+        var started = DateTime.Now;
+        var page = await OpenAsync("متن و سند", "متن به ورد");
+        await page.FillAsync("#textInput", "سطر یک\nسطر دو");
+        await page.SelectOptionAsync("#fontFamily", "Tahoma");
+        await page.SelectOptionAsync("#textAlign", "center");
+        await page.ClickAsync(".btn-convert");
+        await page.Locator("#wordStatus").GetByText("ذخیره شد").WaitForAsync();
+
+        var doc = File.ReadAllText(SavedSince("ZenraTix_TextToWord_*.doc", started));
+        Assert.Contains("سطر یک<br>سطر دو", doc);
+        Assert.Contains("font-family: Tahoma", doc);
+        Assert.Contains("text-align: center", doc);
+    }
+
+    [Theory]
+    [InlineData("/QrCode", "#download-btn", "لطفاً ابتدا یک کد QR ایجاد کنید.")]
+    [InlineData("/ImageCompressor", "#compressBtn", "لطفاً ابتدا یک تصویر انتخاب کنید!")]
+    [InlineData("/exporttopdf", "#convertButton", "لطفاً ابتدا تصاویر خود را انتخاب کنید")]
+    [InlineData("/TextToPdf", ".btn-convert", "لطفاً متن خود را وارد کنید!")]
+    [InlineData("/TextToWord", ".btn-convert", "لطفاً متن خود را وارد کنید!")]
+    public async Task Tools_refuse_to_work_without_input(string route, string button, string alert)
+    {
+        var page = await OpenAsync(null, null, route);
+        await page.ClickAsync(button);
+        Assert.Equal(alert, await AlertAsync());
+    }
+}
