@@ -111,4 +111,15 @@
         d.setTime(d.getTime() + exdays * 24 * 60 * 60 * 1000);
         document.cookie = cname + '=' + cvalue + ';expires=' + d.toUTCString() + ';path=/';
     };
+
+    // ImageEditor, ExportToPdf, TextToPdf and TextToWord (saveEditedImage) and QrCode
+    // (downloadQRCode): .NET calls these by name, and Blazor keeps the first function it called
+    // under a name for the rest of the tab's life, while these page scripts set a new one on
+    // every visit (with that visit's images and elements). Each name keeps one function that
+    // calls the one set last.
+    ['saveEditedImage', 'downloadQRCode'].forEach(function (name) {
+        let latest;
+        const callLatest = function () { return latest.apply(this, arguments); };
+        Object.defineProperty(window, name, { get: function () { return latest && callLatest; }, set: function (f) { latest = f; } });
+    });
 })();
