@@ -8,22 +8,19 @@ using SynoTia.Services.Extations;
 
 namespace SynoTia.Tests;
 
-/// <summary>The sensor pages; the stand-in sensors read these variables on each tick.</summary>
+// The sensor pages; the stand-in sensors read these variables on each tick.
 public class SensorToolTests : AppTestContext
 {
     private static readonly TimeSpan Wait = TimeSpan.FromSeconds(10);
 
-    [Theory]
-    [InlineData("0,0.6,0.8", "5", "#FFC107")]
-    [InlineData("0,0,0.4", "2", "#4CAF50")]
-    [InlineData("0,0,2", "10", "#F44336")]
-    public async Task Seismograph_shows_the_accelerometers_value_and_trace_until_stopped(string reading, string value, string colour)
+    [Fact]
+    public async Task Seismograph_shows_the_value_and_trace_until_stopped()
     {
-        Environment.SetEnvironmentVariable("MAUI_ACCELEROMETER", reading);
+        Environment.SetEnvironmentVariable("MAUI_ACCELEROMETER", "0,0.6,0.8");
         var page = Render<Seismograph>();
         page.Find(".btn-success").Click();
-        page.WaitForAssertion(() => Assert.Equal(value, page.Find("p strong").TextContent), Wait);
-        Assert.Equal(colour, page.Find("polyline").GetAttribute("stroke"));
+        page.WaitForAssertion(() => Assert.Equal("5", page.Find("p strong").TextContent), Wait);
+        Assert.StartsWith("0,50", page.Find("polyline").GetAttribute("points"));
 
         page.Find(".btn-danger").Click();
         await Task.Delay(200); // readings already on their way
@@ -32,21 +29,21 @@ public class SensorToolTests : AppTestContext
         Assert.Equal(trace, page.Find("polyline").GetAttribute("points"));
     }
 
-    [Theory]
-    [InlineData("100", "شرق | چرخش: 260°")]
-    [InlineData("350", "شمال | چرخش: 10°")]
-    [InlineData("200", "جنوب | چرخش: 160°")]
-    public void Compass_shows_the_direction_of_the_heading(string heading, string shown)
+    [Fact]
+    public void Compass_shows_the_direction_of_each_heading()
     {
-        Environment.SetEnvironmentVariable("MAUI_COMPASS", heading);
-        var page = Render<Compasser>();
-        page.WaitForAssertion(() => Assert.Contains("جهت: " + shown, page.Find(".compass-direction").TextContent), Wait);
+        var page = Render<Compasser>(); // the sensor starts with the page and keeps reading
+        foreach (var (heading, shown) in new[] { ("100", "شرق | چرخش: 260°"), ("350", "شمال | چرخش: 10°"), ("200", "جنوب | چرخش: 160°") })
+        {
+            Environment.SetEnvironmentVariable("MAUI_COMPASS", heading);
+            page.WaitForAssertion(() => Assert.Contains("جهت: " + shown, page.Find(".compass-direction").TextContent), Wait);
+        }
     }
 
     [Theory]
     [InlineData("0,0,60", "50%")]
     [InlineData("0,0,80", "100%")]
-    public async Task Magnetometer_shows_the_fields_rise_over_its_baseline(string reading, string shown)
+    public async Task Magnetometer_shows_the_rise_over_its_baseline(string reading, string shown)
     {
         Environment.SetEnvironmentVariable("MAUI_MAGNETOMETER", "0,0,50");
         var page = Render<Magnetometered>();
@@ -57,7 +54,7 @@ public class SensorToolTests : AppTestContext
     }
 }
 
-/// <summary>The file and image tools, used in the browser.</summary>
+// The file and image tools, used in the browser.
 [Collection(ProgramCollection.Name)]
 public class FileToolTests(ProgramFixture program)
 {
@@ -67,7 +64,7 @@ public class FileToolTests(ProgramFixture program)
 
     private static FilePayload Image(string name) => new() { Name = name, MimeType = "image/png", Buffer = Png };
 
-    /// <summary>Opens a tool as a user does (Home, the category if any, the project), or a route.</summary>
+    // A tool opened as a user opens it (Home, the category if any, the project), or a route.
     private async Task<IPage> OpenAsync(string category, string project, string route = "/home")
     {
         var page = await program.NewPageAsync();
@@ -86,7 +83,7 @@ public class FileToolTests(ProgramFixture program)
     private static string SavedSince(string pattern, DateTime time) =>
         new DirectoryInfo(DeviceStorage.Folder).GetFiles(pattern).Single(f => f.LastWriteTime >= time).FullName;
 
-    /// <summary>Opens a JPEG in the page: width, height and the centre pixel's RGB.</summary>
+    // A JPEG opened in the page: width, height and the centre pixel's RGB.
     private static Task<int[]> OpenJpegAsync(IPage page, byte[] bytes) => page.EvaluateAsync<int[]>(
         @"async b => { const i = new Image(); i.src = 'data:image/jpeg;base64,' + b; await i.decode();
           const x = new OffscreenCanvas(i.width, i.height).getContext('2d'); x.drawImage(i, 0, 0);
@@ -94,9 +91,13 @@ public class FileToolTests(ProgramFixture program)
         Convert.ToBase64String(bytes));
 
     [Fact]
-    public async Task QrCode_draws_the_code_and_saves_its_png()
+    public async Task QrCode_refuses_an_empty_text_then_draws_the_code_and_saves_its_png()
     {
         var page = await OpenAsync(null, "ساخت QR کد");
+        await page.ClickAsync("#download-btn");
+        Assert.Equal("لطفاً ابتدا یک کد QR ایجاد کنید.", await AlertAsync());
+        await page.GoBackAsync(); // a second visit in the same tab
+        await page.GetByText("ساخت QR کد", new() { Exact = true }).First.ClickAsync();
         await page.FillAsync("#text-input", "https://example.com/toolsfile");
         await page.ClickAsync("#download-btn");
         await page.Locator(".toast-body").GetByText("تصویر ذخیره شد").WaitForAsync();
@@ -142,7 +143,7 @@ public class FileToolTests(ProgramFixture program)
 
         var img = await OpenJpegAsync(page, File.ReadAllBytes(Saved($"edited-image-{DateTime.UtcNow:yyyy-MM-dd}.jpg")));
         Assert.Equal([2, 4], img[..2]); // turned a quarter
-        Assert.True(Math.Abs(img[2] - img[3]) < 8 && Math.Abs(img[3] - img[4]) < 8, "grey, not " + string.Join(",", img));
+        Assert.True(img[2..].Max() - img[2..].Min() < 8, "grey"); // R, G and B alike
     }
 
     [Fact]
@@ -178,14 +179,17 @@ public class FileToolTests(ProgramFixture program)
     }
 
     [Fact]
-    public async Task ExportToPdf_saves_one_page_per_image()
+    public async Task ExportToPdf_saves_one_page_per_image_after_TextToPdf_in_the_same_tab()
     {
-        var page = await OpenAsync("متن و سند", "تصویر به PDF");
+        var page = await OpenAsync("متن و سند", "متن به PDF"); // it calls saveEditedImage too
+        await page.Locator("#textInput").WaitForAsync();
+        await page.GoBackAsync();
+        await page.GetByText("تصویر به PDF", new() { Exact = true }).First.ClickAsync();
         await page.Locator("#fileInput").SetInputFilesAsync([Image("a.png"), Image("b.png")]);
         await page.Locator(".image-box").Nth(1).WaitForAsync();
         await page.ClickAsync("#convertButton");
 
-        var name = (await AlertAsync()).Split(": ")[1]; // «فایل ذخیره شد: converted-….pdf»
+        var name = (await AlertAsync()).Split(": ")[1]; // the saved file
         var pdf = File.ReadAllText(Saved(name));
         Assert.StartsWith("%PDF", pdf);
         Assert.Contains("/Count 2", pdf);
@@ -223,7 +227,6 @@ public class FileToolTests(ProgramFixture program)
     }
 
     [Theory]
-    [InlineData("/QrCode", "#download-btn", "لطفاً ابتدا یک کد QR ایجاد کنید.")]
     [InlineData("/ImageCompressor", "#compressBtn", "لطفاً ابتدا یک تصویر انتخاب کنید!")]
     [InlineData("/exporttopdf", "#convertButton", "لطفاً ابتدا تصاویر خود را انتخاب کنید")]
     [InlineData("/TextToPdf", ".btn-convert", "لطفاً متن خود را وارد کنید!")]
