@@ -15,7 +15,6 @@ public class AccountTests(ProgramFixture program)
 {
     private const string Sara = "09120000002";
     private static readonly byte[] Png = Convert.FromBase64String("iVBORw0KGgoAAAANSUhEUgAAAAEAAAABCAIAAACQd1PeAAAADElEQVR4nGP4z8AAAAMBAQDJ/pLvAAAAAElFTkSuQmCC");
-    private static readonly string SmsLog = Path.Combine(ProgramFixture.RepositoryRoot, "stubs/Backend/.run/sms.txt");
     private string Marker => Path.Combine(program.AppDataDirectory, "zenratixFileName.txt");
 
     [Fact]
@@ -45,7 +44,7 @@ public class AccountTests(ProgramFixture program)
             await page.GetByText("ورود / ثبت\u200cنام").ClickAsync();
             await Expect(page).ToHaveURLAsync(new Regex("/login$"));
         }
-        await SignInAsync(page, Sara);
+        await program.SignInAsync(page, Sara);
         Assert.NotNull(await page.EvaluateAsync<string>("() => localStorage.getItem('Token')"));
 
         var sidebar = await OpenSidebarAsync(page);
@@ -72,7 +71,7 @@ public class AccountTests(ProgramFixture program)
         await page.GetByText("ارسال کد").ClickAsync();
         await Expect(page.GetByText("شماره موبایل نامعتبر است (الزاماً ۱۱ رقم و با ۰۹ شروع شود)")).ToBeVisibleAsync();
 
-        await SignInAsync(page, "09120000003", wrongCode: true);
+        await program.SignInAsync(page, "09120000003", wrongCode: true);
         await Expect(page.Locator(".toast-body")).ToContainTextAsync("کد تایید صحیح نمی باشد");
         Assert.Null(await page.EvaluateAsync<string>("() => localStorage.getItem('Token')"));
     }
@@ -81,7 +80,7 @@ public class AccountTests(ProgramFixture program)
     public async Task Admin_uploads_a_story_that_Home_shows_and_opens_the_panel_from_the_sidebar()
     {
         var page = await program.NewPageAsync();
-        await SignInAsync(page, "09120000001");
+        await program.SignInAsync(page, "09120000001");
         var stories = page.Locator("#stories .story-item");
         await Expect(stories.First).ToBeVisibleAsync();
         var count = await stories.CountAsync();
@@ -103,7 +102,7 @@ public class AccountTests(ProgramFixture program)
     public async Task Profile_edits_and_picture_are_stored_and_shown_in_the_sidebar()
     {
         var page = await program.NewPageAsync();
-        await SignInAsync(page, "09120000004");
+        await program.SignInAsync(page, "09120000004");
         await (await OpenSidebarAsync(page)).GetByText("پروفایل من").ClickAsync();
         var fields = page.Locator(".form-edit-profile .form-control");
         await Expect(fields.First).ToHaveValueAsync("مریم احمدی"); // loaded
@@ -126,7 +125,7 @@ public class AccountTests(ProgramFixture program)
     public async Task Favorites_delete_one_and_friends_open_their_chat()
     {
         var page = await program.NewPageAsync();
-        await SignInAsync(page, Sara);
+        await program.SignInAsync(page, Sara);
         await page.GotoAsync("/Favorites");
         var names = page.Locator(".un-myItem-list h2");
         await Expect(names).ToHaveTextAsync(["ساخت QR کد", "ویرایشگر تصویر", "تبدیل واحد"]);
@@ -137,31 +136,6 @@ public class AccountTests(ProgramFixture program)
         await Expect(page.Locator("li:not(.nav-item)")).ToContainTextAsync(["مدیر همه ابزار (admin)", "علی رضایی (ali)"]);
         await page.GetByText("علی رضایی (ali)").ClickAsync();
         await Expect(page).ToHaveURLAsync(new Regex("/chat/3$"));
-    }
-
-    /// <summary>
-    /// Signs in as a user does (on /Login, or from there if elsewhere): phone, ارسال کد, the code
-    /// the SMS stand-in logged for that phone, ورود; the app then reloads from / to /home. With
-    /// wrongCode another code is typed and the page stays.
-    /// </summary>
-    private async Task SignInAsync(IPage page, string phone, bool wrongCode = false)
-    {
-        File.WriteAllText(Marker, "text"); // the onboarding was seen before: / goes to /home
-        if (!page.Url.EndsWith("/login", StringComparison.OrdinalIgnoreCase)) await page.GotoAsync("/Login");
-        await page.Locator("input[type=number]").FillAsync(phone);
-        await page.GetByText("ارسال کد").ClickAsync();
-        await Expect(page.GetByText("حساب خود را فعال کنید!")).ToBeVisibleAsync();
-        var code = File.ReadLines(SmsLog).Last(line => line.StartsWith(phone + " ")).Split(' ')[1];
-        if (wrongCode) code = code == "1111" ? "2222" : "1111";
-
-        // The page script selects a box on a timer when it gains focus; a key pressed before that
-        // timer ran would send the focus round the boxes, so the code is typed after it, as a
-        // person types.
-        await page.Locator(".form-verification-code input").First.ClickAsync();
-        await page.EvaluateAsync("() => new Promise(done => setTimeout(done, 0))");
-        await page.Keyboard.TypeAsync(code, new() { Delay = 100 });
-        await page.Locator("footer").GetByText("ورود", new() { Exact = true }).ClickAsync();
-        if (!wrongCode) await Expect(page).ToHaveURLAsync(new Regex("/home$"), new() { Timeout = 15000 });
     }
 
     private static async Task<ILocator> OpenSidebarAsync(IPage page)

@@ -56,7 +56,7 @@ public class AdminTests(ProgramFixture program)
         var page = await program.NewPageAsync();
         await page.GotoAsync("/ImageCreatedProject/30");
         await Expect(page).ToHaveURLAsync(new Regex("/login$"));
-        await SignInAsync(page, "09120000001");
+        await program.SignInAsync(page, "09120000001");
         await page.GotoAsync("/ImageCreatedProject/30");
         var photos = page.Locator(".DivHeaders .uploaded-image:has(.ri-delete-bin-line) img");
         await Expect(photos).ToHaveCountAsync(1);
@@ -100,25 +100,5 @@ public class AdminTests(ProgramFixture program)
 
         await row.Locator("button.btn-outline-danger").ClickAsync();
         await Expect(row).ToHaveCountAsync(0);
-    }
-
-    /// <summary>Signs in as a seed user: phone, ارسال کد, the code from the stand-in's SMS log, ورود.</summary>
-    internal static async Task SignInAsync(IPage page, string phone)
-    {
-        await page.GotoAsync("/Login");
-        await page.Locator("input[type=number]").FillAsync(phone);
-        await page.GetByText("ارسال کد").ClickAsync();
-        var boxes = page.Locator("input[type=tel]");
-        await boxes.First.ClickAsync();
-        var code = File.ReadLines(Path.Combine(ProgramFixture.RepositoryRoot, "stubs/Backend/.run/sms.txt")).Last(l => l.StartsWith(phone + " "))[^4..];
-        for (var i = 0; i < 4; i++)
-        {
-            // Let the page's select-on-focus timer run first, or it takes the focus back.
-            await Expect(boxes.Nth(i)).ToBeFocusedAsync();
-            await page.EvaluateAsync("() => new Promise(r => setTimeout(r, 20))");
-            await page.Keyboard.PressAsync(code[i].ToString());
-        }
-        await page.Locator("a", new() { HasText = "ورود" }).ClickAsync();
-        await Expect(page).Not.ToHaveURLAsync(new Regex("/login", RegexOptions.IgnoreCase));
     }
 }

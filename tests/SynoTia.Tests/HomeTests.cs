@@ -31,7 +31,7 @@ public class HomeTests(ProgramFixture program)
     public async Task Home_opens_a_project_or_asks_a_signed_out_user_to_sign_in(string phone, string project, string path)
     {
         var page = await program.NewPageAsync();
-        if (phone != null) await AdminTests.SignInAsync(page, phone);
+        if (phone != null) await program.SignInAsync(page, phone);
         await page.GotoAsync("/home");
         await page.GetByText(project).First.ClickAsync();
 

@@ -1,5 +1,7 @@
 using System.Diagnostics;
+using System.Text.RegularExpressions;
 using Microsoft.Playwright;
+using static Microsoft.Playwright.Assertions;
 
 namespace SynoTia.Tests;
 
@@ -70,6 +72,32 @@ public sealed class ProgramFixture : IAsyncLifetime
         var page = await context.NewPageAsync();
         if (console != null) page.Console += (_, m) => console.Add(m.Type + ": " + m.Text);
         return page;
+    }
+
+    /// <summary>
+    /// Signs in as a user does on /Login (going there unless already on it): phone, ارسال کد, the code the SMS stand-in logged for
+    /// that phone, ورود; the app then reloads from / to /home (the onboarding counts as seen). With
+    /// wrongCode another code is typed and the page stays.
+    /// </summary>
+    public async Task SignInAsync(IPage page, string phone, bool wrongCode = false)
+    {
+        File.WriteAllText(Path.Combine(AppDataDirectory, "zenratixFileName.txt"), "text");
+        if (!page.Url.EndsWith("/login", StringComparison.OrdinalIgnoreCase)) await page.GotoAsync("/Login");
+        await page.Locator("input[type=number]").FillAsync(phone);
+        await page.GetByText("ارسال کد").ClickAsync();
+        var boxes = page.Locator("input[type=tel]");
+        await boxes.First.ClickAsync();
+        var code = File.ReadLines(Path.Combine(RepositoryRoot, "stubs/Backend/.run/sms.txt")).Last(l => l.StartsWith(phone + " "))[^4..];
+        if (wrongCode) code = code == "1111" ? "2222" : "1111";
+        for (var i = 0; i < 4; i++)
+        {
+            // Let the page's select-on-focus timer run first, or it takes the focus back.
+            await Expect(boxes.Nth(i)).ToBeFocusedAsync();
+            await page.EvaluateAsync("() => new Promise(r => setTimeout(r, 20))");
+            await page.Keyboard.PressAsync(code[i].ToString());
+        }
+        await page.Locator("a", new() { HasText = "ورود" }).ClickAsync();
+        if (!wrongCode) await Expect(page).ToHaveURLAsync(new Regex("/home$"), new() { Timeout = 15000 });
     }
 
     public async Task DisposeAsync()

@@ -42,7 +42,7 @@ public class ServerToolTests(ProgramFixture program)
         await Expect(page.Locator(".result-filename")).ToHaveTextAsync(["one.png", "two.png"], new() { Timeout = 30000 }); // tesseract takes a while
         await Expect(page.Locator(".result-text")).ToHaveTextAsync(["Hello 123", "OCR works 42"]);
         await page.Locator(".copy-all-btn").ClickAsync();
-        Assert.Equal("Hello 123\n\n---\n\nOCR works 42", await page.EvaluateAsync<string>("navigator.clipboard.readText()"));
+        await page.WaitForFunctionAsync("async text => await navigator.clipboard.readText() === text", "Hello 123\n\n---\n\nOCR works 42");
     }
 
     [Fact]
@@ -86,7 +86,7 @@ public class ServerToolTests(ProgramFixture program)
         await reel.Locator(".progress-bar").ClickAsync();
         Assert.InRange(await page.EvaluateAsync<double>($"{video}.currentTime"), 0.8, 1.2);
         await page.Locator(".back-button").ClickAsync();
-        await page.WaitForURLAsync(url => !url.Contains("/videos"));
+        await Expect(page).Not.ToHaveURLAsync(new Regex("/videos"));
     }
 
     [Fact]
@@ -129,21 +129,11 @@ public class ServerToolTests(ProgramFixture program)
         return page;
     }
 
-    /// <summary>Signs in as سارا محمدی with the code the SMS stand-in wrote, then opens the project.</summary>
+    /// <summary>Signs in as سارا محمدی, then opens the project.</summary>
     private async Task<IPage> SignInAndOpenAsync(string category, string project)
     {
-        const string phone = "09120000002";
         var page = await program.NewPageAsync();
-        await page.GotoAsync("/Login");
-        await page.Locator("input[type=number]").FillAsync(phone);
-        await page.GetByText("ارسال کد").ClickAsync();
-        await page.Locator("input[type=tel]").First.ClickAsync();
-        var sms = File.ReadAllLines(Path.Combine(ProgramFixture.RepositoryRoot, "stubs/Backend/.run/sms.txt"));
-        // Login's focus handler selects the box on a timer: let it run before typing.
-        await page.WaitForTimeoutAsync(100);
-        await page.Keyboard.TypeAsync(sms.Last(l => l.StartsWith(phone + " ")).Split(' ')[1], new() { Delay = 100 });
-        await page.Locator("a", new() { HasText = "ورود" }).ClickAsync();
-        await page.WaitForURLAsync(url => !url.Contains("/Login"));
+        await program.SignInAsync(page, "09120000002");
         return await OpenAsync(page, category, project);
     }
 
