@@ -56,6 +56,7 @@ public class HomeTests(ProgramFixture program)
     {
         var page = await program.NewPageAsync();
         await page.GotoAsync("/CategoryDetails");
+        await page.Locator(".product-title").First.WaitForAsync(); // the user types once the list is there
         await page.Locator("#content input").First.FillAsync("گفتار");
         await Expect(page.Locator(".product-title")).ToHaveTextAsync(new[] { "متن به گفتار", "گفتار مرورگر" });
 
