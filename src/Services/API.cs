@@ -15,6 +15,7 @@ namespace SynoTia.Services
         public const string GetImageUser = "Images";
         public const string UploadImageUser = "api/Attachment/UploadProfileImage";
         public const string RemoveImageUser = "api/Attachment/RemoveProfileImage";
+        public const string UploadDrawingImage = "api/Attachment/UploadDrawingImage";
 
         //EditedUser
         public const string UpdateUser = "UpdateUser";

@@ -1,6 +1,7 @@
 // Stand-in for MAUI Essentials sensors (see README). A desktop has no sensor, so each one reads its
-// values from an environment variable (MAUI_ACCELEROMETER="x,y,z", MAUI_MAGNETOMETER="x,y,z",
-// MAUI_COMPASS="degrees") and, once started, raises ReadingChanged with them on a timer.
+// values from an environment variable (MAUI_ACCELEROMETER="x,y,z" in g, MAUI_MAGNETOMETER="x,y,z"
+// in µT, MAUI_COMPASS="degrees") and, once started, raises ReadingChanged with them on a timer.
+// A variable may hold a series of readings separated by ';': raised in turn, the last repeating.
 using System.Globalization;
 using System.Numerics;
 
@@ -14,6 +15,8 @@ namespace Microsoft.Maui.Devices.Sensors
         private readonly string _variable;
         private readonly Action<float[]> _raise;
         private Timer _timer;
+        private string _text;
+        private int _next;
 
         public SensorTimer(string variable, Action<float[]> raise)
         {
@@ -24,7 +27,9 @@ namespace Microsoft.Maui.Devices.Sensors
         public void Start(SensorSpeed speed)
         {
             var period = speed == SensorSpeed.Fastest || speed == SensorSpeed.Game ? 20 : 60;
-            _timer ??= new Timer(_ => Tick(), null, 0, period);
+            if (_timer != null) return;
+            _next = 0;
+            _timer = new Timer(_ => Tick(), null, 0, period);
         }
 
         public void Stop()
@@ -37,7 +42,9 @@ namespace Microsoft.Maui.Devices.Sensors
         {
             var text = Environment.GetEnvironmentVariable(_variable);
             if (string.IsNullOrWhiteSpace(text)) return;
-            var values = text.Split(',').Select(v => float.Parse(v.Trim(), CultureInfo.InvariantCulture)).ToArray();
+            if (text != _text) (_text, _next) = (text, 0);
+            var readings = text.Split(';');
+            var values = readings[Math.Min(_next++, readings.Length - 1)].Split(',').Select(v => float.Parse(v.Trim(), CultureInfo.InvariantCulture)).ToArray();
             _raise(values);
         }
     }

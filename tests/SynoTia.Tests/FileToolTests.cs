@@ -3,6 +3,7 @@ using Bunit;
 using Microsoft.AspNetCore.Components.Web;
 using Microsoft.Playwright;
 using SynoTia.Components.Pages.Boxs;
+using SynoTia.Components.Pages.Images;
 using SynoTia.Components.Pages.Tools;
 using SynoTia.Services.Extations;
 
@@ -16,11 +17,11 @@ public class SensorToolTests : AppTestContext
     [Fact]
     public async Task Seismograph_shows_the_value_and_trace_until_stopped()
     {
-        Environment.SetEnvironmentVariable("MAUI_ACCELEROMETER", "0,0.6,0.8");
+        Environment.SetEnvironmentVariable("MAUI_ACCELEROMETER", "0,0.6,0.8;0,1.2,1.6"); // 1 g, then 2 g
         var page = Render<Seismograph>();
         page.Find(".btn-success").Click();
-        page.WaitForAssertion(() => Assert.Equal("5", page.Find("p strong").TextContent), Wait);
-        Assert.StartsWith("0,50", page.Find("polyline").GetAttribute("points"));
+        page.WaitForAssertion(() => Assert.Equal("10", page.Find("p strong").TextContent), Wait);
+        Assert.StartsWith("0,50 8,0", page.Find("polyline").GetAttribute("points"));
 
         page.Find(".btn-danger").Click();
         await Task.Delay(200); // readings already on their way
@@ -41,14 +42,13 @@ public class SensorToolTests : AppTestContext
     }
 
     [Theory]
-    [InlineData("0,0,60", "50%")]
-    [InlineData("0,0,80", "100%")]
-    public async Task Magnetometer_shows_the_rise_over_its_baseline(string reading, string shown)
+    [InlineData("0,0,50;0,0,60", "50%")]
+    [InlineData("0,0,50;0,0,80", "100%")]
+    public async Task Magnetometer_shows_the_rise_over_its_baseline(string readings, string shown)
     {
-        Environment.SetEnvironmentVariable("MAUI_MAGNETOMETER", "0,0,50");
+        Environment.SetEnvironmentVariable("MAUI_MAGNETOMETER", readings); // the first is the baseline
         var page = Render<Magnetometered>();
         await page.Find(".btn-primary").ClickAsync(new MouseEventArgs()); // reads the baseline, then measures
-        Environment.SetEnvironmentVariable("MAUI_MAGNETOMETER", reading);
         page.WaitForAssertion(() => Assert.Equal(shown, page.Find(".percentage").TextContent), Wait);
         page.Find(".btn-danger").Click();
     }
@@ -98,16 +98,27 @@ public class FileToolTests(ProgramFixture program)
         Assert.Equal("لطفاً ابتدا یک کد QR ایجاد کنید.", await AlertAsync());
         await page.GoBackAsync(); // a second visit in the same tab
         await page.GetByText("ساخت QR کد", new() { Exact = true }).First.ClickAsync();
-        await page.FillAsync("#text-input", "https://example.com/toolsfile");
+        await page.FillAsync("#text-input", "سلام دنیا 12345");
         await page.ClickAsync("#download-btn");
         await page.Locator(".toast-body").GetByText("تصویر ذخیره شد").WaitForAsync();
 
         var drawn = await page.EvaluateAsync<string>("document.querySelector('#qrcode canvas').toDataURL('image/png').split(',')[1]");
-        Assert.Equal(drawn, Convert.ToBase64String(File.ReadAllBytes(Saved($"qrcode-{DateTime.UtcNow:yyyy-MM-dd}.png"))));
+        var saved = File.ReadAllBytes(Saved($"qrcode-{DateTime.UtcNow:yyyy-MM-dd}.png"));
+        Assert.Equal(drawn, Convert.ToBase64String(saved));
+
+        // The saved PNG's pixels, opened in the page, read as a QR code.
+        var rgba = Convert.FromBase64String(await page.EvaluateAsync<string>(
+            @"async b => { const i = new Image(); i.src = 'data:image/png;base64,' + b; await i.decode();
+              const x = new OffscreenCanvas(i.width, i.height).getContext('2d'); x.drawImage(i, 0, 0);
+              let s = ''; for (const v of x.getImageData(0, 0, i.width, i.height).data) s += String.fromCharCode(v); return btoa(s); }",
+            Convert.ToBase64String(saved)));
+        var side = (int)Math.Sqrt(rgba.Length / 4);
+        var read = new ZXing.BarcodeReaderGeneric { Options = { CharacterSet = "UTF-8" } }.Decode(new ZXing.RGBLuminanceSource(rgba, side, side, ZXing.RGBLuminanceSource.BitmapFormat.RGBA32));
+        Assert.Equal("سلام دنیا 12345", read?.Text);
     }
 
     [Fact]
-    public async Task Point_draws_undoes_downloads_exports_and_clears()
+    public async Task Point_draws_undoes_downloads_saves_to_the_server_exports_and_clears()
     {
         var page = await OpenAsync("ابزارهای تصویر", "نقاشی");
         await page.WaitForFunctionAsync("document.getElementById('drawingCanvas')?.width < 800"); // initCanvas ran
@@ -123,6 +134,11 @@ public class FileToolTests(ProgramFixture program)
         var png = Convert.ToBase64String(await File.ReadAllBytesAsync(await download.PathAsync()));
         Assert.Equal(await page.EvaluateAsync<string>("drawingCanvas.toDataURL()"), "data:image/png;base64," + png);
         Assert.True(await page.EvaluateAsync<bool>(painted));
+        var started = DateTime.Now;
+        await page.ClickAsync(".btn-save-server");
+        Assert.Equal("نقاشی با موفقیت ذخیره شد!", await AlertAsync());
+        var stored = new DirectoryInfo(Path.Combine(ProgramFixture.RepositoryRoot, "stubs/Backend/.run/uploads/Drawings")).GetFiles("*.png").Single(f => f.LastWriteTime >= started);
+        Assert.Equal(png, Convert.ToBase64String(File.ReadAllBytes(stored.FullName))); // the canvas, at its size
         var export = await page.RunAndWaitForPopupAsync(() => page.ClickAsync(".btn-export"));
         Assert.EndsWith(png, await export.Locator("img").GetAttributeAsync("src"));
         await page.ClickAsync("button[title='پاک کردن همه']");
@@ -236,5 +252,24 @@ public class FileToolTests(ProgramFixture program)
         var page = await OpenAsync(null, null, route);
         await page.ClickAsync(button);
         Assert.Equal(alert, await AlertAsync());
+    }
+}
+
+// Points' save when the server refuses the drawing.
+public class PointSaveTests : AppTestContext
+{
+    [Fact]
+    public void Point_says_the_save_failed_when_the_server_refuses_it()
+    {
+        Services.AddScoped(_ => new HttpClient(new Refusing()) { BaseAddress = new Uri("https://api.shop.example/") });
+        JSInterop.Setup<string>("getImageData").SetResult("data:image/png;base64,iVBORw0KGgo=");
+        Render<Points>().Find(".btn-save-server").Click();
+        Assert.Equal("ذخیره نقاشی در سرور ناموفق بود.", JSInterop.VerifyInvoke("alert").Arguments[0]);
+    }
+
+    private class Refusing : HttpMessageHandler
+    {
+        protected override Task<HttpResponseMessage> SendAsync(HttpRequestMessage request, CancellationToken token) =>
+            Task.FromResult(new HttpResponseMessage(System.Net.HttpStatusCode.BadRequest));
     }
 }

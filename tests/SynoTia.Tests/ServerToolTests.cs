@@ -15,7 +15,7 @@ namespace SynoTia.Tests;
 public class ServerToolTests(ProgramFixture program)
 {
     [Fact]
-    public async Task TextToSteech_plays_pauses_and_stops_the_services_audio()
+    public async Task TextToSteech_plays_pauses_resumes_seeks_and_stops_the_services_audio()
     {
         var page = await SignInAndOpenAsync("هوش مصنوعی", "متن به گفتار");
         await page.GetByText("خبر سلامتی").ClickAsync();
@@ -24,12 +24,21 @@ public class ServerToolTests(ProgramFixture program)
 
         await page.Locator(".play-pause").ClickAsync();
         await page.WaitForFunctionAsync("() => audioPlayer.audioElement.paused");
+        var src = await page.EvaluateAsync<string>("() => audioPlayer.audioElement.src");
+        var pausedAt = await page.EvaluateAsync<double>("() => audioPlayer.audioElement.currentTime");
+        await page.Locator(".play-pause").ClickAsync(); // resumes the same audio where it paused
+        await page.WaitForFunctionAsync("t => !audioPlayer.audioElement.paused && audioPlayer.audioElement.currentTime > t", pausedAt);
+        Assert.Equal(src, await page.EvaluateAsync<string>("() => audioPlayer.audioElement.src"));
+
+        var bar = await page.Locator("#progressBar").BoundingBoxAsync(); // right to left: 75 % is a quarter from the left
+        await page.Locator("#progressBar").ClickAsync(new() { Position = new() { X = bar.Width / 4, Y = bar.Height / 2 } });
+        Assert.InRange(await page.EvaluateAsync<double>("() => audioPlayer.audioElement.currentTime / audioPlayer.audioElement.duration"), 0.73, 0.8);
         await page.Locator(".player-controls .ctrl-btn").Last.ClickAsync();
         await page.WaitForFunctionAsync("() => audioPlayer.audioElement.currentTime === 0");
     }
 
     [Fact]
-    public async Task Ocr_reads_the_text_of_each_picked_image_and_copies_it()
+    public async Task Ocr_reads_the_text_of_each_picked_image_copies_it_and_reads_a_new_pick()
     {
         var page = await SignInAndOpenAsync("هوش مصنوعی", "استخراج متن از تصویر");
         await page.Context.GrantPermissionsAsync(["clipboard-read", "clipboard-write"]);
@@ -43,6 +52,15 @@ public class ServerToolTests(ProgramFixture program)
         await Expect(page.Locator(".result-text")).ToHaveTextAsync(["Hello 123", "OCR works 42"]);
         await page.Locator(".copy-all-btn").ClickAsync();
         await page.WaitForFunctionAsync("async text => await navigator.clipboard.readText() === text", "Hello 123\n\n---\n\nOCR works 42");
+
+        // A second, smaller pick: the old results go, and the new image is read.
+        chooser = await page.RunAndWaitForFileChooserAsync(() => page.GetByText("انتخاب تصاویر").ClickAsync());
+        await chooser.SetFilesAsync(Image("three.png", "Second 7"));
+        await Expect(page.Locator(".preview-item")).ToHaveCountAsync(1);
+        await Expect(page.Locator(".result-card")).ToHaveCountAsync(0);
+        await page.Locator(".btn-process").ClickAsync();
+        await Expect(page.Locator(".result-filename")).ToHaveTextAsync(["three.png"], new() { Timeout = 30000 });
+        await Expect(page.Locator(".result-text")).ToHaveTextAsync(["Second 7"]);
     }
 
     [Fact]

@@ -796,6 +796,10 @@ namespace SynoTia.Components.Pages.Convertor
             // Takes at most 10 files. The framework's GetMultipleFiles throws rather than
             // truncating when the user picks more than that.
             selectedFiles = e.GetMultipleFiles(10); // تا 10 فایل
+            // Earlier results are dropped before the first await, because RenderResults pairs
+            // result texts with selectedFiles by index, and the render at that await would
+            // otherwise pair them with the new files.
+            results = null;
             imageUrls.Clear();
 
             foreach (var file in selectedFiles)
@@ -806,9 +810,6 @@ namespace SynoTia.Components.Pages.Convertor
                 imageUrls[file.Name] = base64;
             }
 
-            // Earlier results are dropped because RenderResults pairs result texts with
-            // selectedFiles by index, and they would otherwise sit under the new file names.
-            results = null;
             StateHasChanged();
         }
 

@@ -1,4 +1,5 @@
 using SynoTia.Components.Layout;
+using SynoTia.Services;
 using Microsoft.AspNetCore.Components;
 using Microsoft.JSInterop;
 using System.Threading.Tasks;
@@ -60,7 +61,23 @@ public partial class Points : AppComponnetBase
     private async Task SaveToServer()
     {
         var imageData = await JS.InvokeAsync<string>("getImageData");
-        await JS.InvokeVoidAsync("alert", "نقاشی با موفقیت ذخیره شد!");
+        try
+        {
+            // The data URL's base64 part is the PNG, sent as a form file as the other image uploads are.
+            var content = new MultipartFormDataContent();
+            content.Add(new ByteArrayContent(Convert.FromBase64String(imageData.Split(',')[1])), "file", "drawing.png");
+            var response = await HttpClient.PostAsync(API.UploadDrawingImage, content);
+            if (response.IsSuccessStatusCode)
+            {
+                await JS.InvokeVoidAsync("alert", "نقاشی با موفقیت ذخیره شد!");
+                return;
+            }
+        }
+        catch (Exception)
+        {
+            // A network or data failure gets the same alert as a refused upload.
+        }
+        await JS.InvokeVoidAsync("alert", "ذخیره نقاشی در سرور ناموفق بود.");
     }
 
     private async Task ExportAsImage()

@@ -751,7 +751,8 @@ namespace SynoTia.Components.Pages.Tools
                             qrCode = new QRCodeStyling({
                                 width: resolution,
                                 height: resolution,
-                                data: text,
+                                // The encoder keeps one byte of each character, so it is given the text's UTF-8 bytes.
+                                data: unescape(encodeURIComponent(text)),
                                 margin: margin,
                                 qrOptions: {
                                     errorCorrectionLevel: errorCorrectionLevel
