@@ -1,5 +1,11 @@
+using System.Diagnostics;
+using System.Text;
 using System.Text.RegularExpressions;
+using Bunit;
+using Microsoft.AspNetCore.Components.Forms;
 using Microsoft.Playwright;
+using SynoTia.Components.Dashbord.AppBoxControrle;
+using SynoTia.Components.Dashbord.Pannel;
 using static Microsoft.Playwright.Assertions;
 
 namespace SynoTia.Tests;
@@ -10,6 +16,15 @@ public class AdminTests(ProgramFixture program)
 {
     /// <summary>A 40×40 PNG (the stand-in's placeholder is 64×64).</summary>
     private static readonly FilePayload Picture = new() { Name = "red.png", MimeType = "image/png", Buffer = Convert.FromBase64String("iVBORw0KGgoAAAANSUhEUgAAACgAAAAoCAIAAAADnC86AAAAL0lEQVR4nO3NMQ0AAAgDsCmZf1GIwQQJT5P+zbQvIhaLxWKxWCwWi8VisVgsFt9ZeDHWW9Qsx+IAAAAASUVORK5CYII=") };
+
+    /// <summary>A 400×400 PNG of noise, drawn by ImageMagick.</summary>
+    private static FilePayload Noise()
+    {
+        using var convert = Process.Start(new ProcessStartInfo("convert", ["-size", "400x400", "xc:", "+noise", "Random", "png:-"]) { RedirectStandardOutput = true });
+        using var png = new MemoryStream();
+        convert.StandardOutput.BaseStream.CopyTo(png);
+        return new() { Name = "noise.png", MimeType = "image/png", Buffer = png.ToArray() };
+    }
 
     [Fact]
     public async Task DashbordPannel_adds_edits_and_deletes_a_category_once()
@@ -86,8 +101,11 @@ public class AdminTests(ProgramFixture program)
         await Expect(modal.Locator("div.validation-message")).ToHaveTextAsync("نام الزامی است");
 
         await modal.Locator("#name").FillAsync("بنر آزمون");
+        // A preview longer than one read of the stream is shown whole, up to the JPEG's end marker.
+        await modal.Locator("input[type=file]").SetInputFilesAsync(Noise());
+        Assert.Equal("ffd9", await modal.Locator("img[alt=Preview]").EvaluateAsync<string>("i => [...atob(i.src.split(',')[1]).slice(-2)].map(c => c.charCodeAt(0).toString(16)).join('')"));
         await modal.Locator("input[type=file]").SetInputFilesAsync(Picture);
-        await modal.Locator("img[alt=Preview]").WaitForAsync();
+        await Expect(modal.Locator("img[alt=Preview]")).ToHaveJSPropertyAsync("naturalWidth", 40);
         await modal.GetByText("ذخیره تغییرات").ClickAsync();
         var row = page.Locator("tbody tr", new() { HasText = "بنر آزمون" });
         await Expect(row.Locator("img")).ToHaveJSPropertyAsync("naturalWidth", 40);
@@ -100,5 +118,49 @@ public class AdminTests(ProgramFixture program)
 
         await row.Locator("button.btn-outline-danger").ClickAsync();
         await Expect(row).ToHaveCountAsync(0);
+    }
+}
+
+/// <summary>What the admin pages do with the files picked and the projects shown, against a server that gives one answer.</summary>
+public class AdminInputTests : AppTestContext
+{
+    private static InputFileContent Big => InputFileContent.CreateFromBinary(new byte[5000001], "big.png");
+
+    [Fact]
+    public void DashbordPannel_refuses_a_picture_over_five_million_bytes_with_a_message()
+    {
+        Answer("[]");
+        var page = Render<DashbordPannel>();
+        page.Find("button.btn-primary").Click();
+        page.FindComponent<InputFile>().UploadFiles(Big);
+        Assert.Equal("حجم تصویر نباید بیشتر از 5 مگابایت باشد", JSInterop.VerifyInvoke("alert").Arguments[0]);
+    }
+
+    [Fact]
+    public void ImageCreatedProject_takes_one_picture_per_input_and_refuses_one_over_five_million_bytes()
+    {
+        Answer("""{"Project_ID":30,"ProjectImages":[{"ProjectImageID":1,"Images":"a.png"}]}""");
+        var page = Render<ImageCreatedProject>(p => p.Add(c => c.Project_ID, 30));
+        page.WaitForElement("#file-input");
+        Assert.All(page.FindAll("input[type=file]"), input => Assert.False(input.HasAttribute("multiple")));
+        page.FindComponents<InputFile>()[1].UploadFiles(Big);
+        Assert.Equal("حجم تصویر نباید بیشتر از 5 مگابایت باشد!", page.Find(".ShowAlert").TextContent);
+    }
+
+    [Fact]
+    public void PageAppTool_leaves_a_project_without_images_to_the_fallback_picture()
+    {
+        Answer("""[{"Project_ID":1,"ProjectName":"بی‌تصویر","ProjectImages":[]}]""");
+        var page = Render<PageAppTool>(p => p.Add(c => c.ProjectID, 1));
+        Assert.False(page.WaitForElement(".item-card-gradual source").HasAttribute("srcset"));
+    }
+
+    private void Answer(string json) =>
+        Services.AddScoped(_ => new HttpClient(new Answering(json)) { BaseAddress = new Uri("https://api.shop.example/") });
+
+    private class Answering(string json) : HttpMessageHandler
+    {
+        protected override Task<HttpResponseMessage> SendAsync(HttpRequestMessage request, CancellationToken token) =>
+            Task.FromResult(new HttpResponseMessage(System.Net.HttpStatusCode.OK) { Content = new StringContent(json, Encoding.UTF8, "application/json") });
     }
 }

@@ -5,6 +5,7 @@ using SynoTia.Services.Entities.Projects;
 
 using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Components.Rendering;
+using Microsoft.JSInterop;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -50,8 +51,9 @@ namespace SynoTia.Components.Dashbord.AppBoxControrle
             }
             catch (Exception ex)
             {
+                await JSRuntime.InvokeVoidAsync("alert", "خطا در ارتباط با سرور");
             }
-            // Runs even when the fetch threw, because the catch swallows the exception and the
+            // Runs even when the fetch threw, because the catch only shows the error and the
             // list then stays empty.
             await base.OnInitializedAsync();
         }
@@ -83,10 +85,10 @@ namespace SynoTia.Components.Dashbord.AppBoxControrle
 
                 builder.OpenElement(9, "picture");
                 builder.OpenElement(10, "source");
-                // With no images, firstImage is null and the srcset ends in the bare folder path,
-                // so the fallback img inside the picture is what shows.
+                // With no images, firstImage is null and the source gets no srcset, so the
+                // fallback img inside the picture is what shows.
                 var firstImage = project.ProjectImages.Select(image => image.Images).FirstOrDefault();
-                builder.AddAttribute(11, "srcset", "https://api.shop.example/ProjectImage/" + firstImage);
+                builder.AddAttribute(11, "srcset", firstImage == null ? null : "https://api.shop.example/ProjectImage/" + firstImage);
                 builder.AddAttribute(12, "type", "image/webp");
                 builder.CloseElement();
                 builder.AddMarkupContent(13, "\r\n                        <img class=\"img-cover\" src=\"images/other/26.jpg\" alt=\"تصویر NFT\">");

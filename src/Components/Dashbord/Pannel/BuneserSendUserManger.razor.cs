@@ -409,7 +409,8 @@ namespace SynoTia.Components.Dashbord.Pannel
             var buffer = new byte[resizedFile.Size];
             // The resized stream may hold at most 512,000 bytes. A larger resized image throws
             // while reading, and that exception is not caught in this handler.
-            await resizedFile.OpenReadStream(maxAllowedSize: 512000).ReadAsync(buffer);
+            using var stream = resizedFile.OpenReadStream(maxAllowedSize: 512000);
+            await stream.ReadExactlyAsync(buffer);
             // The preview is held as a data URL, so it shows without any request to the server.
             // For example, 3 bytes of image data become 4 base64 characters after the prefix.
             previewImageUrl = $"data:image/jpeg;base64,{Convert.ToBase64String(buffer)}";

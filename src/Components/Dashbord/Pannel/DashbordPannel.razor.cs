@@ -1,5 +1,6 @@
 using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Components.Forms;
+using Microsoft.JSInterop;
 using System.Net.Http.Headers;
 using System.Net.Http.Json;
 
@@ -74,6 +75,7 @@ public partial class DashbordPannel : AppComponnetBase
         catch (Exception e)
         {
             Console.WriteLine(e);
+            await JSRuntime.InvokeVoidAsync("alert", "خطا در افزودن دسته‌بندی: " + e.Message);
         }
         
 
@@ -117,6 +119,11 @@ public partial class DashbordPannel : AppComponnetBase
     }
     async Task LoadFiles(InputFileChangeEventArgs e)
 {
+    if (e.File.Size > 5000000)
+    {
+        await JSRuntime.InvokeVoidAsync("alert", "حجم تصویر نباید بیشتر از 5 مگابایت باشد");
+        return;
+    }
     using var content = new MultipartFormDataContent();
 
     // OpenReadStream throws once the picked file exceeds 5,000,000 bytes; the whole file is then

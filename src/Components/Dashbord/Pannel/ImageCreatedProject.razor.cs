@@ -128,6 +128,11 @@ public class ImageCreatedProject : AppComponnetBase
     /// </summary>
     private async Task LoadFiles(InputFileChangeEventArgs e)
     {
+        if (e.File.Size > 5000000)
+        {
+            _profileImageError = "حجم تصویر نباید بیشتر از 5 مگابایت باشد!";
+            return;
+        }
         using var content = new MultipartFormDataContent();
 
 
@@ -215,6 +220,11 @@ public class ImageCreatedProject : AppComponnetBase
     /// </summary>
     private async Task LoadFilesOne(InputFileChangeEventArgs e)
     {
+        if (e.File.Size > 5000000)
+        {
+            _profileImageError = "حجم تصویر نباید بیشتر از 5 مگابایت باشد!";
+            return;
+        }
         using var content = new MultipartFormDataContent();
 
 
@@ -401,8 +411,8 @@ public class ImageCreatedProject : AppComponnetBase
         builder.OpenComponent<InputFile>(0);
         builder.AddComponentParameter(1, "OnChange", EventCallback.Factory.Create<InputFileChangeEventArgs>(this, onChange));
         builder.AddComponentParameter(2, "id", id);
-        // The input allows several files to be selected, but both handlers read e.File.
-        builder.AddComponentParameter(3, "multiple", true);
+        // The input takes one file, as both handlers read e.File.
+        builder.AddComponentParameter(3, "multiple", false);
         if (style != null)
         {
             builder.AddComponentParameter(4, "style", style);
