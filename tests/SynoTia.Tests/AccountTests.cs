@@ -2,6 +2,14 @@ using System.Text.RegularExpressions;
 using Bunit;
 using Microsoft.Playwright;
 using SynoTia.Components.Expaction;
+using SynoTia.Components.Layout;
+using SynoTia.Components.Profile;
+using SynoTia.Services.Authentication;
+using SynoTia.Services.Canstract;
+using SynoTia.Services.DTOs;
+using System.IdentityModel.Tokens.Jwt;
+using System.Security.Claims;
+using Microsoft.AspNetCore.Components.Forms;
 using static Microsoft.Playwright.Assertions;
 
 namespace SynoTia.Tests;
@@ -156,5 +164,62 @@ public class AccountPageTests : AppTestContext
         Assert.Contains("display:none", page.Find(".toast-container").GetAttribute("style"));
         page.InvokeAsync(() => page.Instance.Show("پیام"));
         Assert.Equal("پیام", page.Find(".toast-body").TextContent);
+    }
+
+    [Fact]
+    public async Task Sign_in_state_is_authenticated_with_a_token_and_anonymous_without_one()
+    {
+        var provider = new CustomAuthenticationStateProvider(null);
+        var signedIn = new List<bool>();
+        provider.AuthenticationStateChanged += async state => signedIn.Add((await state).User.Identity.IsAuthenticated);
+        UserSeessionDTo.Token = new JwtSecurityTokenHandler().WriteToken(new JwtSecurityToken(claims: [new Claim("UserID", "2"), new Claim("Role", "user")]));
+        await provider.UpdateAuthenticationState();
+        UserSeessionDTo.Token = null;
+        await provider.UpdateAuthenticationState();
+        Assert.Equal([true, false], signedIn);
+    }
+
+    [Fact]
+    public void NavMenu_keeps_one_profile_subscription_until_it_is_disposed()
+    {
+        var pubSub = new Subscriptions();
+        Services.AddScoped<IPubSubService>(_ => pubSub);
+        AddAuthorization();
+        var menu = Render<NavMenu>();
+        menu.Render();
+        menu.Render();
+        Assert.Equal(1, pubSub.Count);
+        DisposeComponentsAsync().Wait();
+        Assert.Equal(0, pubSub.Count);
+    }
+
+    [Fact]
+    public void Profile_says_when_its_save_or_upload_fails()
+    {
+        Services.AddScoped(_ => new HttpClient(new UploadFails()) { BaseAddress = new Uri("https://api.toolbox.example/") });
+        var page = Render<UserProfile>();
+        // The save goes through the page's own client, which the tests' process cannot reach.
+        page.Find("a[aria-label='پروفایل']").Click();
+        page.WaitForAssertion(() => Assert.StartsWith("خطا در به\u200cروزرسانی اطلاعات: ", page.Find(".toast-body").TextContent), TimeSpan.FromSeconds(10));
+        page.FindComponent<InputFile>().UploadFiles(InputFileContent.CreateFromBinary([1, 2, 3], "me.png"));
+        page.WaitForAssertion(() => Assert.Equal("خطا در آپلود تصویر: قطع شبکه", page.Find(".toast-body").TextContent));
+    }
+
+    private sealed class Subscriptions : IPubSubService
+    {
+        public int Count;
+        public void Publish(string message, object payload) { }
+        public Action Subscribe(string message, Action<object> handler)
+        {
+            Count++;
+            return () => Count--;
+        }
+    }
+
+    private sealed class UploadFails : HttpMessageHandler
+    {
+        protected override Task<HttpResponseMessage> SendAsync(HttpRequestMessage request, CancellationToken token) =>
+            request.Method == HttpMethod.Post ? throw new HttpRequestException("قطع شبکه")
+                : Task.FromResult(new HttpResponseMessage { Content = new StringContent("""{"fullName":"مریم احمدی"}""", System.Text.Encoding.UTF8, "application/json") });
     }
 }

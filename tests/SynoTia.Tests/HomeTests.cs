@@ -71,16 +71,36 @@ public class HomeTests(ProgramFixture program)
 
 public class HomeCacheTests : AppTestContext
 {
-    [Fact]
-    public void Home_shows_the_categories_kept_in_preferences_before_the_servers()
+    [Theory]
+    [InlineData(false, "از حافظه", "از سرور")]
+    [InlineData(true, "از سرور", "از حافظه")] // kept past its expiry
+    public void Home_shows_the_categories_kept_in_preferences_before_the_servers(bool expired, string shown, string notShown)
     {
         Services.AddScoped(_ => new HttpClient(new Server()) { BaseAddress = new Uri("https://api.shop.example/") });
         Preferences.Set("categories", """[{"Category_ID":99,"CategoryName":"از حافظه"}]""");
+        Preferences.Set("categories_expiry", DateTime.UtcNow.AddHours(expired ? -1 : 1).Ticks);
         try
         {
             var home = Render<Home>();
-            home.WaitForAssertion(() => Assert.Contains("از حافظه", home.Markup));
-            Assert.DoesNotContain("از سرور", home.Markup);
+            home.WaitForAssertion(() => Assert.Contains(shown, home.Markup));
+            Assert.DoesNotContain(notShown, home.Markup);
+        }
+        finally
+        {
+            Preferences.Clear();
+        }
+    }
+
+    [Fact]
+    public async Task SmartUpdate_refreshes_a_category_edited_with_the_same_count()
+    {
+        Services.AddScoped(_ => new HttpClient(new Server()) { BaseAddress = new Uri("https://api.shop.example/") });
+        Preferences.Set("categories_count", """[{"CategoryId":1,"ItemCount":1,"LastUpdate":"2025-01-01T00:00:00"}]""");
+        Preferences.Set("home_all_data", """{"1":[{"Project_ID":5,"ProjectName":"کهنه"}]}""");
+        try
+        {
+            var data = await Services.GetRequiredService<SynoTia.Services.ICacheServices.DataService>().SmartUpdate();
+            Assert.Equal("تازه", data[1].Single().ProjectName);
         }
         finally
         {
@@ -91,6 +111,12 @@ public class HomeCacheTests : AppTestContext
     private class Server : HttpMessageHandler
     {
         protected override Task<HttpResponseMessage> SendAsync(HttpRequestMessage request, CancellationToken token) =>
-            Task.FromResult(new HttpResponseMessage { Content = new StringContent(request.RequestUri.AbsolutePath == "/GetCategory" ? """[{"Category_ID":98,"CategoryName":"از سرور"}]""" : "[]", System.Text.Encoding.UTF8, "application/json") });
+            Task.FromResult(new HttpResponseMessage { Content = new StringContent(request.RequestUri.AbsolutePath switch
+            {
+                "/GetCategory" => """[{"Category_ID":98,"CategoryName":"از سرور"}]""",
+                "/api/GetCategoriesCount" => """[{"categoryId":1,"itemCount":1,"lastUpdate":"2025-01-02T00:00:00"}]""",
+                "/GetProjectTenCategoryApp/1" => """[{"Project_ID":5,"ProjectName":"تازه"}]""",
+                _ => "[]"
+            }, System.Text.Encoding.UTF8, "application/json") });
     }
 }

@@ -22,6 +22,10 @@ namespace SynoTia.Components.Expaction
         /// Seconds shown in the countdown; reset to 3 on every Show.
         /// </summary>
         private int timeLeft = 3;
+        /// <summary>
+        /// Counts the calls to Show; the timers of an earlier call stop once a later one starts.
+        /// </summary>
+        private int showCount;
 
         [Parameter]
         public string Message { get; set; }
@@ -73,15 +77,17 @@ namespace SynoTia.Components.Expaction
             timeLeft = 3;
 
             StateHasChanged(); // برای رندر شدن فوری
+            var shown = ++showCount;
 
             // Countdown loop runs off the UI context, so each re-render is marshalled back with
-            // InvokeAsync. Calling Show again while a loop is running starts a second loop on the
-            // same field, which can make the counter drop faster.
+            // InvokeAsync. Calling Show again while a loop is running ends the earlier loop, so
+            // only the latest call counts down.
             _ = Task.Run(async () =>
             {
                 while (timeLeft > 0)
                 {
                     await Task.Delay(1000);
+                    if (shown != showCount) return;
                     timeLeft--;
                     InvokeAsync(StateHasChanged);
                 }
@@ -91,6 +97,7 @@ namespace SynoTia.Components.Expaction
             // wait for the counter to reach zero.
             Task.Delay(3000).ContinueWith(_ =>
             {
+                if (shown != showCount) return;
                 NameShwo = "none";
                 isVisible = false;
 

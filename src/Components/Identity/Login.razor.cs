@@ -348,7 +348,7 @@ namespace SynoTia.Components.Identity
             builder.CloseRegion();
             builder.CloseElement(); // input_group
             builder.CloseElement(); // form-group
-            builder.AddMarkupContent(74, "\r\n<div class=\"countdown_code\"><p id=\"countdown\" class=\"text_count\"><button typy=\"button\" class=\"btn btn-resend\">ارسال مجدد کد</button></p></div>");
+            builder.AddMarkupContent(74, "\r\n<div class=\"countdown_code\"><p id=\"countdown\" class=\"text_count\"><button type=\"button\" class=\"btn btn-resend\">ارسال مجدد کد</button></p></div>");
             builder.CloseElement(); // form
             builder.CloseElement(); // content__form
             builder.CloseElement(); // section
@@ -436,7 +436,7 @@ namespace SynoTia.Components.Identity
     var downloadTimer = setInterval(function () {
         if (timeleft <= 0) {
             clearInterval(downloadTimer);
-            document.getElementById("countdown").innerHTML = "<button typy='button' class='btn btn-resend'>ارسال مجدد کد</button>";
+            document.getElementById("countdown").innerHTML = "<button type='button' class='btn btn-resend'>ارسال مجدد کد</button>";
         } else {
             document.getElementById("countdown").innerHTML = "زمان باقی مانده " + timeleft + " ثانیه";
         }

@@ -19,7 +19,7 @@ namespace SynoTia.Components.Layout
     /// story upload modal, and keeps the shared session (token, user ID, basic detail) in step with
     /// stored login data.
     /// </summary>
-    public class NavMenu : AppComponnetBase
+    public class NavMenu : AppComponnetBase, IDisposable
     {
         private const string ApiBaseUrl = "https://api.toolbox.example";
         /// <summary>
@@ -111,7 +111,7 @@ namespace SynoTia.Components.Layout
 
                 // The user name and ID go in the path and the user ID is also sent as a form
                 // field.
-                var response = await HttpClient.PostAsync($"{ApiBaseUrl}/UploadStoryItem/{_user.FullName}/{user_id}", content);
+                var response = await HttpClient.PostAsync($"{ApiBaseUrl}/UploadStoryItem/{Uri.EscapeDataString(_user.FullName)}/{user_id}", content);
 
                 if (response.IsSuccessStatusCode)
                 {
@@ -152,25 +152,27 @@ namespace SynoTia.Components.Layout
         #endregion
         private Action _unsubscribe;
         /// <summary>
-        /// Subscribes on every render, not only the first, and each call replaces the stored
-        /// unsubscribe action.
+        /// Subscribes on the first render only; Dispose removes the subscription.
         /// </summary>
         protected override async Task OnAfterRenderAsync(bool firstRender)
         {
             // When another part of the app posts an updated profile, the local user is replaced
             // and the token data is read again; null payloads are ignored.
-            _unsubscribe = PubSubServices.Subscribe("PROFILEUPDATED", async payload =>
+            if (firstRender)
             {
-                if (payload == null)
-                    return;
+                _unsubscribe = PubSubServices.Subscribe("PROFILEUPDATED", async payload =>
+                {
+                    if (payload == null)
+                        return;
 
-                _user = (User)payload;
+                    _user = (User)payload;
 
-                await GetTokenAsync();                          // بازخوانی توکن/نقش و کاربر در کامپوننت
-                // Called from a subscription callback rather than a component event, so a redraw
-                // has to be requested explicitly.
-                StateHasChanged();
-            });
+                    await GetTokenAsync();                          // بازخوانی توکن/نقش و کاربر در کامپوننت
+                    // Called from a subscription callback rather than a component event, so a redraw
+                    // has to be requested explicitly.
+                    StateHasChanged();
+                });
+            }
 
             await base.OnAfterRenderAsync(firstRender);
         }
@@ -183,6 +185,10 @@ namespace SynoTia.Components.Layout
         {
             await GetTokenAsync();
             await base.OnInitializedAsync();
+        }
+        public void Dispose()
+        {
+            _unsubscribe?.Invoke();
         }
         public void loginTo()
         {

@@ -147,9 +147,9 @@ public class UserProfile : AppComponnetBase
         }
         catch (Exception ex)
         {
-            // On an exception only the message fields change; no toast is shown here.
             messageClass = "alert-danger";
             updateMessage = "خطا در آپلود تصویر: " + ex.Message;
+            etk.Show(updateMessage, messageClass);
             await InvokeAsync(StateHasChanged);
         }
     }
@@ -184,10 +184,14 @@ public class UserProfile : AppComponnetBase
             {
                 messageClass = "alert-danger";
                 updateMessage = "خطا در به\u200cروزرسانی اطلاعات.";
+                etk.Show(updateMessage, messageClass);
             }
         }
-        catch (Exception)
+        catch (Exception ex)
         {
+            messageClass = "alert-danger";
+            updateMessage = "خطا در به\u200cروزرسانی اطلاعات: " + ex.Message;
+            etk.Show(updateMessage, messageClass);
         }
     }
 

@@ -23,7 +23,7 @@ namespace SynoTia.Services.Authentication
             var signin = JsonConvert.SerializeObject(dto);
             var httpRespons = await _httpClient.PostAsync("https://api.backend.example/", new StringContent(signin, Encoding.UTF8, "application/json"));
             TokenModel? result = httpRespons.Content.ReadFromJsonAsync<TokenModel>().Result;
-            SettingMore.Token = result.Token;
+            SettingMore.Token = result?.Token;
             return result?.Token;
         }
 

@@ -59,13 +59,16 @@ namespace SynoTia.Services.Authentication
 
         /// <summary>
         /// Reads the token from UserSeessionDTo.Token and notifies listeners with a principal built
-        /// from its claims.
+        /// from its claims, or with the anonymous state when there is no token.
         /// </summary>
         public async Task UpdateAuthenticationState()
         {
             string result = UserSeessionDTo.Token;
-            if (result != null && result != "")
-                await Task.FromResult(new AuthenticationState(_anonymous));
+            if (result == null || result == "")
+            {
+                NotifyAuthenticationStateChanged(Task.FromResult(new AuthenticationState(_anonymous)));
+                return;
+            }
 
             // Add claims
             var token = new JwtSecurityTokenHandler()?.ReadToken(result) as JwtSecurityToken;
@@ -78,7 +81,7 @@ namespace SynoTia.Services.Authentication
                                             new Claim("UserID", UID),
                                             new Claim("Token", result),
                                             new Claim(ClaimTypes.Role, UserRole),
-        }));
+        }, "JwtAuth"));
             //  Change auth state of app adding claims
             NotifyAuthenticationStateChanged(Task.FromResult(new AuthenticationState(claimsPrincipal)));
         }

@@ -82,7 +82,7 @@ public class CacheService : ICacheService
     TimeSpan? expiration = null)
     {
         var cachedData = await GetAsync<T?>(key);
-        if (cachedData != null)
+        if (cachedData != null && !IsExpired(key))
         {
             return cachedData;
         }
@@ -148,8 +148,8 @@ public class CacheService : ICacheService
 
     public async Task<bool> ExistsAsync(string key)
     {
-        // True whenever the value key is present, regardless of its expiry entry.
-        return Preferences.ContainsKey(key);
+        // True while the value key is present and its expiry entry, if any, has not passed.
+        return Preferences.ContainsKey(key) && !IsExpired(key);
     }
 
     public async Task ClearAllAsync()

@@ -12,18 +12,19 @@ public class DataService
     private readonly IConnectivity _connectivity;
     private readonly VersionCheckService _versionCheckService;
 
-    public DataService(HttpClient httpClient, ICacheService cacheService, IConnectivity connectivity)
+    public DataService(HttpClient httpClient, ICacheService cacheService, IConnectivity connectivity, VersionCheckService versionCheckService)
     {
         _httpClient = httpClient;
         _cacheService = cacheService;
         _connectivity = connectivity;
+        _versionCheckService = versionCheckService;
     }
     public async Task<List<CategoryModel>> GetCategories(bool forceRefresh = false)
     {
         string cacheKey = "categories";
 
-        // A present key returns the stored list even after its 24-hour expiry; only forceRefresh
-        // or a failed request reaches the network.
+        // A present key returns the stored list until its 24-hour expiry; after that, or with
+        // forceRefresh, the request goes to the network.
         if (!forceRefresh && await _cacheService.ExistsAsync(cacheKey))
         {
             return await _cacheService.GetAsync<List<CategoryModel>>(cacheKey);
@@ -199,8 +200,6 @@ public class DataService
 
     public async Task<Dictionary<int, List<ProjectViewModel>>> SmartUpdate()
     {
-        // _versionCheckService is never assigned in the constructor, so this call depends on that
-        // field being set.
         var changedCategories = await _versionCheckService.GetChangedCategories();
 
         if (!changedCategories.Any())

@@ -50,8 +50,7 @@ public class VersionCheckService
                 if (cached.ItemCount != current.ItemCount)
                     return true;
 
-                // This also compares LastUpdate, which GetChangedCategories ignores, so the two
-                // can disagree.
+                // GetChangedCategories compares the same two fields.
                 if (cached.LastUpdate != current.LastUpdate)
                     return true;
             }
@@ -87,9 +86,9 @@ public class VersionCheckService
             {
                 var cached = cachedCounts.FirstOrDefault(c => c.CategoryId == current.CategoryId);
 
-                // Only item count differences count; a category that was edited but keeps the same
-                // count is not refreshed.
-                if (cached == null || cached.ItemCount != current.ItemCount)
+                // A category that was edited but keeps the same count is refreshed through its
+                // LastUpdate.
+                if (cached == null || cached.ItemCount != current.ItemCount || cached.LastUpdate != current.LastUpdate)
                 {
                     changedCategories.Add(current.CategoryId);
                 }
