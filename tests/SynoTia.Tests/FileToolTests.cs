@@ -1,3 +1,4 @@
+using System.Globalization;
 using System.Threading.Channels;
 using Bunit;
 using Microsoft.AspNetCore.Components.Web;
@@ -31,6 +32,40 @@ public class SensorToolTests : AppTestContext
     }
 
     [Fact]
+    public async Task Seismograph_stops_the_sensor_when_left_while_monitoring()
+    {
+        Environment.SetEnvironmentVariable("MAUI_ACCELEROMETER", "0,0.6,0.8;0,1.2,1.6"); // 1 g, then 2 g
+        var page = Render<Seismograph>();
+        page.Find(".btn-success").Click();
+        page.WaitForAssertion(() => Assert.Equal("10", page.Find("p strong").TextContent), Wait);
+        await DisposeComponentsAsync();
+
+        page = Render<Seismograph>(); // a stopped sensor starts again from the first reading
+        page.Find(".btn-success").Click();
+        page.WaitForAssertion(() => Assert.StartsWith("0,50", page.Find("polyline").GetAttribute("points")), Wait);
+        page.Find(".btn-danger").Click();
+    }
+
+    [Fact]
+    public void Seismograph_draws_fractional_values_under_a_comma_culture()
+    {
+        var culture = CultureInfo.CurrentCulture;
+        CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+        try
+        {
+            Environment.SetEnvironmentVariable("MAUI_ACCELEROMETER", "0,0,0.55"); // 2.75 on the scale
+            var page = Render<Seismograph>();
+            page.Find(".btn-success").Click();
+            page.WaitForAssertion(() => Assert.StartsWith("0,72.5", page.Find("polyline").GetAttribute("points")), Wait);
+            page.Find(".btn-danger").Click();
+        }
+        finally
+        {
+            CultureInfo.CurrentCulture = culture;
+        }
+    }
+
+    [Fact]
     public void Compass_shows_the_direction_of_each_heading()
     {
         var page = Render<Compasser>(); // the sensor starts with the page and keeps reading
@@ -39,6 +74,7 @@ public class SensorToolTests : AppTestContext
             Environment.SetEnvironmentVariable("MAUI_COMPASS", heading);
             page.WaitForAssertion(() => Assert.Contains("جهت: " + shown, page.Find(".compass-direction").TextContent), Wait);
         }
+        Assert.Contains("rotate(160deg)", page.Find(".compass-needle").GetAttribute("style")); // the needle turns too
     }
 
     [Theory]

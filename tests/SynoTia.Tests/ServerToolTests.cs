@@ -119,6 +119,10 @@ public class ServerToolTests(ProgramFixture program)
         await page.Locator(".add-task-btn").ClickAsync();
         await modal.Locator(".btn-save").ClickAsync(); // no title: the server refuses, the form stays open
         await modal.Locator("input[type=text]").FillAsync("تسک آزمون");
+        var refused = new TaskCompletionSource<string>();
+        page.Dialog += (_, d) => { refused.TrySetResult(d.Message); d.AcceptAsync(); };
+        await modal.Locator("input[type=file]").SetInputFilesAsync(new FilePayload { Name = "big.bin", MimeType = "application/octet-stream", Buffer = new byte[11 << 20] });
+        Assert.Contains("۱۰ مگابایت", await refused.Task.WaitAsync(TimeSpan.FromSeconds(10))); // over the limit: refused, the page goes on
         await modal.Locator("input[type=file]").SetInputFilesAsync(new FilePayload { Name = "note.txt", MimeType = "text/plain", Buffer = "note"u8.ToArray() });
         await Expect(modal.Locator(".file-preview")).ToContainTextAsync(".txt");
         await modal.Locator(".btn-save").ClickAsync();

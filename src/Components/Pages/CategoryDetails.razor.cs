@@ -103,7 +103,7 @@ namespace SynoTia.Components.Pages
                     // The typed text is used directly here and is not copied into
                     // _Filter.ProjectName. The modal field and this search box therefore hold
                     // separate names.
-                    _products = await HttpClient.GetFromJsonAsync<List<ProjectViewModel>>($"GetFilteredProject?CategoryID={_Filter.CategoryID}&ProjectName={e.Value.ToString()}") ?? new();
+                    _products = await HttpClient.GetFromJsonAsync<List<ProjectViewModel>>($"GetFilteredProject?CategoryID={_Filter.CategoryID}&ProjectName={Uri.EscapeDataString(e.Value.ToString())}") ?? new();
                 }
             }
             catch (Exception ex)
@@ -129,7 +129,7 @@ namespace SynoTia.Components.Pages
                 // The list is emptied before the request. The grid renders empty while waiting and
                 // stays empty if the request fails.
                 _products = new();
-                _products = await HttpClient.GetFromJsonAsync<List<ProjectViewModel>>($"GetFilteredProject?CategoryID={_Filter.CategoryID}&ProjectName={_Filter.ProjectName}") ?? new();
+                _products = await HttpClient.GetFromJsonAsync<List<ProjectViewModel>>($"GetFilteredProject?CategoryID={_Filter.CategoryID}&ProjectName={Uri.EscapeDataString(_Filter.ProjectName ?? "")}") ?? new();
             }
             catch (Exception ex)
             {

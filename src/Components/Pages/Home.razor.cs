@@ -56,6 +56,7 @@ namespace SynoTia.Components.Pages
         private bool isOffline = false;
 
         private System.Timers.Timer? timer;
+        private System.Timers.Timer? autoUpdateTimer;
         private int counter = 0;
         private bool _isLoggedIn;
 
@@ -95,10 +96,10 @@ namespace SynoTia.Components.Pages
                 bool isConnected = ConnectivityService.IsConnected;
                 if (isConnected)
                 {
-                    // آپدیت در Thread جداگانه
+                    // آپدیت در پس‌زمینه؛ داده‌ها روی Dispatcher کامپوننت عوض می‌شوند
                     _ = Task.Run(async () =>
                     {
-                        await LoadDataFromServer();
+                        await InvokeAsync(LoadDataFromServer);
                         await InvokeAsync(StateHasChanged);
                     });
                 }
@@ -122,9 +123,8 @@ namespace SynoTia.Components.Pages
         }
         private void StartAutoUpdateTimer()
         {
-            // 120000 ms equals 2 minutes. The timer is held only in a local variable and is never
-            // stopped in Dispose, so it keeps firing after the component is gone.
-            var autoUpdateTimer = new System.Timers.Timer(120000); // 2 دقیقه
+            // 120000 ms equals 2 minutes. Dispose stops the timer when the page is left.
+            autoUpdateTimer = new System.Timers.Timer(120000); // 2 دقیقه
             autoUpdateTimer.Elapsed += async (sender, e) =>
             {
                 // This timer fires on a thread-pool thread. InvokeAsync moves SilentUpdate onto
@@ -545,8 +545,8 @@ namespace SynoTia.Components.Pages
 
 
         /// <summary>
-        /// The HTTP response is not inspected. The success toast is shown whenever the post
-        /// completes without throwing, even for an error status code.
+        /// The success toast is shown only for a success status; an error status shows the same
+        /// error toast as a failed request.
         /// </summary>
         public async Task PostFlower(int Project_ID)
         {
@@ -559,6 +559,7 @@ namespace SynoTia.Components.Pages
 
                 };
                 var response = await HttpClient.PostAsJsonAsync("AddFavorite", flower);
+                response.EnsureSuccessStatusCode();
 
                 etk.Show("با موفقیت به علاقه مندی های شما اضافه شد");
             }
@@ -856,13 +857,14 @@ namespace SynoTia.Components.Pages
         #region  Dispose
 
         /// <summary>
-        /// Unsubscribes from the connectivity event and stops monitoring in the shared service. The
-        /// auto-update timer and countCheckTimer are not touched here.
+        /// Stops the counter and auto-update timers, unsubscribes from the connectivity event and
+        /// stops monitoring in the shared service. countCheckTimer is not touched here.
         /// </summary>
         public void Dispose()
         {
             timer?.Stop();
             timer?.Dispose();
+            autoUpdateTimer?.Dispose();
             //فقط رویداد را unsubscribe کنید نه DisposeAsync کل سرویس را
             ConnectivityService.ConnectivityChanged -= OnConnectivityChanged;
             // این خط اضافه شود تا سرویس هم کاملاً متوقف شود

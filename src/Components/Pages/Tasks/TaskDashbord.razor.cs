@@ -489,27 +489,36 @@ namespace SynoTia.Components.Pages.Tasks
 
         private async Task HandleFileUpload(InputFileChangeEventArgs e)
         {
-            UploadedFile = e.File;
-            // 10 * 1024 * 1024 = 10,485,760 bytes is the largest file the stream will read. A
-            // bigger file makes the read fail rather than be cut short.
-            var stream = UploadedFile.OpenReadStream(10 * 1024 * 1024);
-            var content = new MultipartFormDataContent();
-            content.Add(new StreamContent(stream), "file", UploadedFile.Name);
-
-            var response = await HttpClient.PostAsync("api/tasks/upload", content);
-            if (response.IsSuccessStatusCode)
+            try
             {
-                var resultJson = await response.Content.ReadAsStringAsync();
-                // The body arrives as a JSON string, so it is wrapped in quotes, which are
-                // stripped to leave the bare path.
-                SelectedTask.FileUrl = resultJson.Trim('"'); //  پاکسازی احتمالی علائم کوتیشن
+                UploadedFile = e.File;
+                // 10 * 1024 * 1024 = 10,485,760 bytes is the largest file the stream will read. A
+                // bigger file makes the read fail rather than be cut short.
+                var stream = UploadedFile.OpenReadStream(10 * 1024 * 1024);
+                using var content = new MultipartFormDataContent();
+                content.Add(new StreamContent(stream), "file", UploadedFile.Name);
+
+                using var response = await HttpClient.PostAsync("api/tasks/upload", content);
+                if (response.IsSuccessStatusCode)
+                {
+                    var resultJson = await response.Content.ReadAsStringAsync();
+                    // The body arrives as a JSON string, so it is wrapped in quotes, which are
+                    // stripped to leave the bare path.
+                    SelectedTask.FileUrl = resultJson.Trim('"'); //  پاکسازی احتمالی علائم کوتیشن
+                }
+            }
+            catch (Exception)
+            {
+                // A refused file is not sent again with the task on save.
+                UploadedFile = null;
+                await JSRuntime.InvokeVoidAsync("alert", "بارگذاری فایل انجام نشد. حداکثر حجم فایل ۱۰ مگابایت است.");
             }
         }
         private async Task SaveTask()
         {
             try
             {
-                var content = new MultipartFormDataContent();
+                using var content = new MultipartFormDataContent();
 
                 // افزودن فیلدهای عمومی (باید کلیدهایشان دقیقاً با DTO هماهنگ باشد)
                 content.Add(new StringContent(SelectedTask.Title ?? ""), "Title");
@@ -561,6 +570,7 @@ namespace SynoTia.Components.Pages.Tasks
             catch (Exception ex)
             {
                 Console.WriteLine("خطا: " + ex.Message);
+                await JSRuntime.InvokeVoidAsync("alert", "ذخیره تسک انجام نشد.");
             }
         }
 

@@ -101,6 +101,7 @@ namespace SynoTia.Components.Pages.Tools
         private double rotationDegrees = 0;
         private string direction = "شمال";
         private Random random = new Random();
+        private System.Timers.Timer simulationTimer;
 
         /// <summary>
         /// Sequence numbers are fixed literals and may skip values, but each must stay unique and
@@ -124,6 +125,12 @@ namespace SynoTia.Components.Pages.Tools
             builder.AddContent(15, rotationDegrees);
             builder.AddMarkupContent(16, "°\r\n    ");
             builder.CloseElement();
+            // The needle pivots on its lower end at the dial's centre and turns by rotationDegrees.
+            builder.OpenElement(17, "div");
+            builder.AddAttribute(18, "class", "compass-needle");
+            builder.AddAttribute(19, "style", FormattableString.Invariant($"transform: translate(-50%, -100%) rotate({rotationDegrees}deg);"));
+            builder.CloseElement();
+            builder.AddMarkupContent(20, "<div class=\"compass-labels\"><span class=\"north\">N</span><span class=\"east\">E</span><span class=\"south\">S</span><span class=\"west\">W</span></div>");
             builder.CloseElement();
             builder.CloseElement();
         }
@@ -162,9 +169,10 @@ namespace SynoTia.Components.Pages.Tools
 
         private void SimulateData()
         {
-            // Elapsed fires on a thread-pool thread, not the UI thread.
-            var timer = new System.Timers.Timer(500); // هر 0.5 ثانیه داده جدید تولید می‌شود
-            timer.Elapsed += (sender, e) =>
+            // Elapsed fires on a thread-pool thread, not the UI thread. The timer is kept so that
+            // Dispose can stop it.
+            simulationTimer = new System.Timers.Timer(500); // هر 0.5 ثانیه داده جدید تولید می‌شود
+            simulationTimer.Elapsed += (sender, e) =>
             {
                 // Simulated headings are uniform in the range from 0 up to but not including 360,
                 // so every sector can appear.
@@ -172,7 +180,7 @@ namespace SynoTia.Components.Pages.Tools
                 UpdateCompass(heading);
                 InvokeAsync(StateHasChanged); // به‌روزرسانی UI
             };
-            timer.Start();
+            simulationTimer.Start();
         }
 
         private void UpdateCompass(double heading)
@@ -205,11 +213,16 @@ namespace SynoTia.Components.Pages.Tools
         public void Dispose()
         {
             // This mirrors StartCompass. The handler was attached only when the sensor is
-            // supported, so it is stopped and detached only then.
+            // supported, so it is stopped and detached only then; otherwise the simulation timer
+            // is stopped.
             if (Compass.IsSupported)
             {
                 Compass.Stop();
                 Compass.ReadingChanged -= Compass_ReadingChanged;
+            }
+            else
+            {
+                simulationTimer?.Dispose();
             }
         }
     }

@@ -18,7 +18,7 @@ namespace SynoTia.Components.Pages.Tools
     [Layout(typeof(FooterHasNoHeader))]
     [Route("/QrCode")]
 
-    public class QrCode : AppComponnetBase
+    public class QrCode : AppComponnetBase, IDisposable
     {
         /// <summary>
         /// This handle lets the page script call back into this component instance. It must be set
@@ -94,6 +94,12 @@ namespace SynoTia.Components.Pages.Tools
                 // title.
                 etk.Show("خطا در ذخیره تصویر", ex.Message);
             }
+        }
+
+        public void Dispose()
+        {
+            // The null check covers Dispose running before OnInitialized.
+            dotNetRef?.Dispose();
         }
 
         /// <summary>

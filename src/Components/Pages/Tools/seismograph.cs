@@ -10,7 +10,7 @@ namespace SynoTia.Components.Pages.Tools
 {
     [Layout(typeof(FooterHasNoHeader))]
     [Route("/seismograph")]
-    public class Seismograph : AppComponnetBase
+    public class Seismograph : AppComponnetBase, IDisposable
     {
         private const string HeaderMarkup =
             "<header class=\"default heade-sticky\"><div class=\"un-title-page go-back\"><a href=\"/\" class=\"icon visited\"><i class=\"ri-arrow-drop-right-line\"></i></a>\r\n" +
@@ -75,6 +75,7 @@ namespace SynoTia.Components.Pages.Tools
         private Random random = new Random();
         private bool loading = false;
         private bool isMonitoring = false; // برای جلوگیری از شروع/توقف مداوم
+        private System.Timers.Timer simulationTimer;
 
         /// <summary>
         /// Sequence numbers are fixed literals per call site, so the renderer can diff across
@@ -190,21 +191,24 @@ namespace SynoTia.Components.Pages.Tools
             // The magnitude includes gravity, so a device lying still still reports about 1 g
             // rather than 0.
             var magnitude = Math.Sqrt(strength.X * strength.X + strength.Y * strength.Y + strength.Z * strength.Z); // محاسبه بزرگی شتاب
-            UpdateRichterValue(magnitude);
+            // Readings arrive off the renderer's thread, so the list is changed on the dispatcher,
+            // not while a render reads it.
+            InvokeAsync(() => UpdateRichterValue(magnitude));
         }
 
         // داده‌های شبیه‌سازی شده
         private void SimulateData()
         {
-            // Elapsed fires on a thread-pool thread, not the UI thread.
-            var timer = new System.Timers.Timer(500); // هر 0.5 ثانیه داده جدیدی تولید می‌شود
-            timer.Elapsed += (sender, e) =>
+            // Elapsed fires on a thread-pool thread, not the UI thread. The timer is kept so that
+            // StopMonitoring can stop it.
+            simulationTimer = new System.Timers.Timer(500); // هر 0.5 ثانیه داده جدیدی تولید می‌شود
+            simulationTimer.Elapsed += (sender, e) =>
             {
                 var magnitude = random.NextDouble() * 2; // تولید داده تصادفی بین 0 تا 2
-                UpdateRichterValue(magnitude);
+                InvokeAsync(() => UpdateRichterValue(magnitude));
                 InvokeAsync(StateHasChanged); // به‌روزرسانی UI
             };
-            timer.Start();
+            simulationTimer.Start();
         }
 
         // به‌روزرسانی مقدار ریشتر
@@ -242,7 +246,7 @@ namespace SynoTia.Components.Pages.Tools
                 // The SVG y axis grows downward, so larger values are drawn higher. A value of 5
                 // maps to y = 50 and 0 maps to y = 100. Values above 10 give a negative y.
                 var y = 100 - (Readings[i] * 10); // تبدیل مقدار به موقعیت Y در نمودار
-                points.Add($"{x},{y}");
+                points.Add(FormattableString.Invariant($"{x},{y}"));
             }
             // The result is a space-separated list of "x,y" pairs, for example "0,100 8,50". An
             // empty history gives an empty string, so no line is drawn.
@@ -281,8 +285,20 @@ namespace SynoTia.Components.Pages.Tools
                     Accelerometer.ReadingChanged -= Accelerometer_ReadingChanged;
                     Accelerometer.Stop();
                 }
+                else
+                {
+                    // برای داده‌های شبیه‌سازی شده
+                    simulationTimer?.Dispose();
+                    simulationTimer = null;
+                }
                 isMonitoring = false;
             }
+        }
+
+        // Leaving the page stops the sensor or the simulation as the stop button does.
+        public void Dispose()
+        {
+            StopMonitoring();
         }
     }
 }
