@@ -1,6 +1,9 @@
+using System.Globalization;
 using Bunit;
+using Microsoft.JSInterop;
 using SynoTia.Components.Pages.Convertor;
 using SynoTia.Components.Pages.Date;
+using SynoTia.Components.Pages.Enginers;
 
 namespace SynoTia.Tests;
 
@@ -47,5 +50,34 @@ public class ConverterTests : AppTestContext
         page.Find("button.cat-btn:contains('دما')").Click();
         page.Find("#inputValue").Input("100");
         Assert.Equal("212", page.Find(".result-number").TextContent);
+    }
+
+    [Fact]
+    public void UnitConverter_reads_and_writes_the_number_inputs_dot_where_the_culture_uses_a_comma()
+    {
+        var culture = CultureInfo.CurrentCulture;
+        CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+        try
+        {
+            var page = Render<UnitConverter>();
+            page.Find("#inputValue").Input("2.5");
+            Assert.Equal("250", page.Find(".result-number").TextContent);
+            Assert.Equal("2.5", page.Find("#inputValue").GetAttribute("value"));
+        }
+        finally
+        {
+            CultureInfo.CurrentCulture = culture;
+        }
+    }
+
+    [Fact]
+    public void NumberToText_says_when_the_browser_refuses_the_copy()
+    {
+        JSInterop.Setup<string>("numberToPersianWords", _ => true).SetResult("دوازده");
+        JSInterop.SetupVoid("navigator.clipboard.writeText", _ => true).SetException(new JSException("denied"));
+        var page = Render<NumberToText>();
+        page.Find("#numberInput").Input("12");
+        page.Find(".glass-copy-btn").Click();
+        Assert.Equal("کپی متن انجام نشد!", JSInterop.Invocations["alert"].Single().Arguments[0]);
     }
 }

@@ -1,3 +1,5 @@
+using System.Globalization;
+using System.Text.RegularExpressions;
 using System.Threading.Channels;
 using Bunit;
 using Microsoft.AspNetCore.Components.Web;
@@ -60,9 +62,19 @@ public class FileToolTests(ProgramFixture program)
 {
     // A 4×2 red PNG.
     private static readonly byte[] Png = Convert.FromBase64String("iVBORw0KGgoAAAANSUhEUgAAAAQAAAACCAIAAADwyuo0AAAAEElEQVR42mP4z8AARwzIHABvqgf5aN2vpwAAAABJRU5ErkJggg==");
+
+    // A 2×4 red PNG, taller than the A4 page is in proportion.
+    private static readonly byte[] TallPng = Convert.FromBase64String("iVBORw0KGgoAAAANSUhEUgAAAAIAAAAECAIAAAArjXluAAAAE0lEQVQI12P8z8DAwMDAxICFAgAbcQEHrmKNHQAAAABJRU5ErkJggg==");
+
+    // A 4×2 fully transparent PNG.
+    private static readonly byte[] ClearPng = Convert.FromBase64String("iVBORw0KGgoAAAANSUhEUgAAAAQAAAACCAYAAAB/qH1jAAAAC0lEQVQI12NgIAQAACIAAcbAj38AAAAASUVORK5CYII=");
     private readonly Channel<string> _alerts = Channel.CreateUnbounded<string>();
 
     private static FilePayload Image(string name) => new() { Name = name, MimeType = "image/png", Buffer = Png };
+
+    // The y offset (in points, from the page's foot) of each image a PDF draws, page by page.
+    private static double[] ImageOffsets(string pdf) =>
+        Regex.Matches(pdf, @"(\S+) cm\s*/I\d+ Do").Select(m => double.Parse(m.Groups[1].Value, CultureInfo.InvariantCulture)).ToArray();
 
     // A tool opened as a user opens it (Home, the category if any, the project), or a route.
     private async Task<IPage> OpenAsync(string category, string project, string route = "/home")
@@ -174,6 +186,13 @@ public class FileToolTests(ProgramFixture program)
         Assert.EndsWith(".jpg", download.SuggestedFilename);
         var img = await OpenJpegAsync(page, await File.ReadAllBytesAsync(await download.PathAsync()));
         Assert.Equal([4, 2], img[..2]);
+
+        await page.Locator("#fileInput").SetInputFilesAsync(new FilePayload { Name = "clear.png", MimeType = "image/png", Buffer = ClearPng });
+        await page.Locator("#fileInfo").GetByText("clear.png").WaitForAsync();
+        await page.ClickAsync("#compressBtn");
+        download = await page.RunAndWaitForDownloadAsync(() => page.ClickAsync("#saveBtn"));
+        img = await OpenJpegAsync(page, await File.ReadAllBytesAsync(await download.PathAsync()));
+        Assert.True(img[2..].Min() > 240, "white"); // transparent areas on white, not black
     }
 
     [Fact]
@@ -201,7 +220,7 @@ public class FileToolTests(ProgramFixture program)
         await page.Locator("#textInput").WaitForAsync();
         await page.GoBackAsync();
         await page.GetByText("تصویر به PDF", new() { Exact = true }).First.ClickAsync();
-        await page.Locator("#fileInput").SetInputFilesAsync([Image("a.png"), Image("b.png")]);
+        await page.Locator("#fileInput").SetInputFilesAsync([Image("a.png"), new() { Name = "tall.png", MimeType = "image/png", Buffer = TallPng }]);
         await page.Locator(".image-box").Nth(1).WaitForAsync();
         await page.ClickAsync("#convertButton");
 
@@ -209,6 +228,12 @@ public class FileToolTests(ProgramFixture program)
         var pdf = File.ReadAllText(Saved(name));
         Assert.StartsWith("%PDF", pdf);
         Assert.Contains("/Count 2", pdf);
+        Assert.All(ImageOffsets(pdf), y => Assert.True(y >= 28, $"{y}")); // above the 10 mm foot margin
+
+        await page.ClickAsync("#clearButton"); // an image the browser cannot decode
+        await page.Locator("#fileInput").SetInputFilesAsync(new FilePayload { Name = "bad.png", MimeType = "image/png", Buffer = "no image"u8.ToArray() });
+        await page.ClickAsync("#convertButton");
+        Assert.Equal("خطا در تبدیل تصاویر به PDF", await AlertAsync());
     }
 
     [Fact]
@@ -216,13 +241,17 @@ public class FileToolTests(ProgramFixture program)
     {
         var started = DateTime.Now;
         var page = await OpenAsync("متن و سند", "متن به PDF");
-        await page.FillAsync("#textInput", "سلام دنیا");
+        await page.FillAsync("#textInput", "سلام دنیا" + string.Concat(Enumerable.Repeat("\nسطر", 60))); // over two pages
         await page.SelectOptionAsync("#fontSize", "20");
         await page.Locator("#textColor").FillAsync("#cc0000");
         await page.ClickAsync(".btn-convert");
         await page.Locator("#pdfStatus").GetByText("ذخیره شد").WaitForAsync();
 
-        Assert.StartsWith("%PDF", File.ReadAllText(SavedSince("TextToPdf_*.pdf", started)));
+        var pdf = File.ReadAllText(SavedSince("TextToPdf_*.pdf", started));
+        Assert.StartsWith("%PDF", pdf);
+        var offsets = ImageOffsets(pdf); // each page goes on by one A4 height (841.89 pt), no more or less
+        Assert.True(offsets.Length > 1);
+        Assert.All(offsets.Zip(offsets[1..]), p => Assert.Equal(841.89, p.Second - p.First, 0.1));
     }
 
     [Fact]
@@ -271,5 +300,17 @@ public class PointSaveTests : AppTestContext
     {
         protected override Task<HttpResponseMessage> SendAsync(HttpRequestMessage request, CancellationToken token) =>
             Task.FromResult(new HttpResponseMessage(System.Net.HttpStatusCode.BadRequest));
+    }
+}
+
+// ImageCompressor's pick of a file it cannot read.
+public class ImageCompressorPickTests : AppTestContext
+{
+    [Fact]
+    public void ImageCompressor_says_a_file_over_50_mb_was_not_read()
+    {
+        var page = Render<ImageCompressor>();
+        page.FindComponent<Microsoft.AspNetCore.Components.Forms.InputFile>().UploadFiles(InputFileContent.CreateFromBinary(new byte[50 * 1024 * 1024 + 1], "big.png"));
+        page.WaitForAssertion(() => Assert.StartsWith("خطا در خواندن تصویر: ", (string)JSInterop.VerifyInvoke("alert").Arguments[0]));
     }
 }

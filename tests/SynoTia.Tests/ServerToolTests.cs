@@ -1,6 +1,7 @@
 using System.Diagnostics;
 using System.Text.RegularExpressions;
 using Bunit;
+using Microsoft.AspNetCore.Components.Forms;
 using Microsoft.Playwright;
 using static Microsoft.Playwright.Assertions;
 using SynoTia.Components.ChatBot;
@@ -179,6 +180,21 @@ public class ServerToolInputTests : AppTestContext
         page.Find("textarea").Input(text);
         page.Find(".btn-primary").Click();
         Assert.Equal(error, page.FindAll(".player-error").SingleOrDefault()?.TextContent.Replace("⚠️", "").Trim() ?? "");
+    }
+
+    [Fact]
+    public void Ocr_shows_an_error_for_more_than_10_files_or_one_over_10_mb()
+    {
+        var page = Render<OcrImageToText>();
+        var input = page.FindComponent<InputFile>();
+        input.UploadFiles(Enumerable.Range(0, 11).Select(i => InputFileContent.CreateFromBinary([1], i + ".png")).ToArray());
+        page.WaitForAssertion(() => Assert.Contains("10", page.Find(".result-text").TextContent));
+
+        input.UploadFiles(InputFileContent.CreateFromBinary(new byte[10 * 1024 * 1024 + 1], "big.png"));
+        page.WaitForAssertion(() => Assert.Contains("exceeds", page.Find(".result-text").TextContent));
+        page.Find(".btn-process").Click();
+        Assert.Contains("exceeds", page.Find(".result-text").TextContent);
+        Assert.Empty(page.FindAll(".spinner"));
     }
 
     [Fact]

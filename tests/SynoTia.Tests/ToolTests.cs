@@ -47,6 +47,9 @@ public class ToolTests(ProgramFixture program)
         Assert.Equal("متن با موفقیت کپی شد!", await AlertAsync(page, () => page.Locator(".glass-copy-btn").ClickAsync()));
         Assert.Equal(words, await page.EvaluateAsync<string>("navigator.clipboard.readText()"));
 
+        await page.Locator("#numberInput").FillAsync("2000000000001");
+        await Expect(page.Locator("#outputText")).ToHaveTextAsync("دو تریلیون و یک");
+
         await page.Locator("#numberInput").FillAsync("");
         await Expect(page.Locator("#outputText")).ToHaveTextAsync("عدد وارد نشده است");
     }

@@ -161,10 +161,13 @@ namespace SynoTia.Components.Pages.Convertor
         /// saveEditedImage must stay the same as the string passed from SaveEditedImage, and
         /// 'SaveImageAsync' inside it must stay the same as the [JSInvokable] method name. Renaming
         /// either side breaks the round trip without a compile error. Each image fills the page
-        /// width minus a 10-unit margin on each side, and its height keeps the aspect ratio. With
-        /// jsPDF's default A4 page in millimetres, that is 210 - 20 = 190 wide. A 1000×1500 image
-        /// gets a scale of 0.19 and a height of 285. Pages are added for every image after the
-        /// first, since jsPDF starts with one page. The isConverting flag and the disabled button
+        /// width minus a 10-unit margin on each side, and its height keeps the aspect ratio, unless
+        /// that height would pass the bottom margin; then it fills the page height instead. With
+        /// jsPDF's default A4 page in millimetres, that is 210 - 20 = 190 wide and 297 - 20 = 277
+        /// high. A 1000×1000 image gets a scale of 0.19 and a height of 190; a 1000×1500 image gets
+        /// a scale of 277 / 1500 and is 184.7×277. Pages are added for every image after the
+        /// first, since jsPDF starts with one page. An image the browser cannot decode rejects and
+        /// ends the conversion with the error alert. The isConverting flag and the disabled button
         /// stop a second click from starting a parallel conversion. The finally block resets both,
         /// even when a read or the .NET call throws.
         /// </summary>
@@ -183,9 +186,9 @@ namespace SynoTia.Components.Pages.Convertor
             "        async function convertToPdfAndSave() {\r\n            if (imageFiles.length === 0) {\r\n                alert('لطفاً ابتدا تصاویر خود را انتخاب کنید');\r\n                return;\r\n            }\r\n\r\n" +
             "            if (isConverting) return;\r\n            isConverting = true;\r\n\r\n" +
             "            convertButton.disabled = true;\r\n            convertButton.innerHTML = '<i class=\"ri-loader-4-line\" style=\"animation: spin 1s linear infinite;\"></i><span>در حال تبدیل...</span>';\r\n            pdfStatusSpan.textContent = 'در حال ساخت PDF...';\r\n\r\n" +
-            "            try {\r\n                const doc = new jsPDF();\r\n                const pageWidth = doc.internal.pageSize.getWidth() - 20;\r\n\r\n" +
+            "            try {\r\n                const doc = new jsPDF();\r\n                const pageWidth = doc.internal.pageSize.getWidth() - 20;\r\n                const pageHeight = doc.internal.pageSize.getHeight() - 20;\r\n\r\n" +
             "                for (let index = 0; index < imageFiles.length; index++) {\r\n                    const file = imageFiles[index];\r\n                    const imageData = await readFileAsDataURL(file);\r\n\r\n" +
-            "                    await new Promise((resolve) => {\r\n                        const img = new Image();\r\n                        img.onload = () => {\r\n                            const scaleFactor = pageWidth / img.width;\r\n                            const imageHeight = img.height * scaleFactor;\r\n                            if (index !== 0) doc.addPage();\r\n                            doc.addImage(imageData, 'JPEG', 10, 10, pageWidth, imageHeight);\r\n                            resolve();\r\n                        };\r\n                        img.src = imageData;\r\n                    });\r\n\r\n" +
+            "                    await new Promise((resolve, reject) => {\r\n                        const img = new Image();\r\n                        img.onload = () => {\r\n                            const scaleFactor = Math.min(pageWidth / img.width, pageHeight / img.height);\r\n                            const imageHeight = img.height * scaleFactor;\r\n                            if (index !== 0) doc.addPage();\r\n                            doc.addImage(imageData, 'JPEG', 10, 10, img.width * scaleFactor, imageHeight);\r\n                            resolve();\r\n                        };\r\n                        img.onerror = () => reject(new Error(`تصویر ${file.name} خوانده نشد`));\r\n                        img.src = imageData;\r\n                    });\r\n\r\n" +
             "                    pdfStatusSpan.textContent = `در حال پردازش ${index + 1} از ${imageFiles.length}`;\r\n                }\r\n\r\n" +
             "                pdfStatusSpan.textContent = 'در حال ذخیره...';\r\n                const pdfBlob = doc.output('blob');\r\n                const arrayBuffer = await pdfBlob.arrayBuffer();\r\n                const byteArray = new Uint8Array(arrayBuffer);\r\n                const fileName = `converted-${Date.now()}.pdf`;\r\n\r\n" +
             "                if (dotNetHelper) {\r\n                    await dotNetHelper.invokeMethodAsync('SaveImageAsync', byteArray, fileName);\r\n                    pdfStatusSpan.textContent = 'ذخیره شد!';\r\n                } else {\r\n                    alert(\"خطا: ارتباط با سرور برقرار نیست.\");\r\n                    pdfStatusSpan.textContent = 'خطا';\r\n                }\r\n\r\n" +

@@ -793,21 +793,30 @@ namespace SynoTia.Components.Pages.Convertor
         /// </summary>
         private async void OnFileChange(InputFileChangeEventArgs e)
         {
-            // Takes at most 10 files. The framework's GetMultipleFiles throws rather than
-            // truncating when the user picks more than that.
-            selectedFiles = e.GetMultipleFiles(10); // تا 10 فایل
-            // Earlier results are dropped before the first await, because RenderResults pairs
-            // result texts with selectedFiles by index, and the render at that await would
-            // otherwise pair them with the new files.
-            results = null;
-            imageUrls.Clear();
-
-            foreach (var file in selectedFiles)
+            try
             {
-                var base64 = await ConvertToBase64(file);
-                // Keyed by file name, so two picked files with the same name share one entry and
-                // the later one's data wins.
-                imageUrls[file.Name] = base64;
+                // Takes at most 10 files. The framework's GetMultipleFiles throws rather than
+                // truncating when the user picks more than that.
+                selectedFiles = e.GetMultipleFiles(10); // تا 10 فایل
+                // Earlier results are dropped before the first await, because RenderResults pairs
+                // result texts with selectedFiles by index, and the render at that await would
+                // otherwise pair them with the new files.
+                results = null;
+                imageUrls.Clear();
+
+                foreach (var file in selectedFiles)
+                {
+                    var base64 = await ConvertToBase64(file);
+                    // Keyed by file name, so two picked files with the same name share one entry
+                    // and the later one's data wins.
+                    imageUrls[file.Name] = base64;
+                }
+            }
+            catch (Exception ex)
+            {
+                // More than 10 files or a file over 10 MB is shown as an error result, since an
+                // exception cannot leave an async void handler without breaking the page.
+                results = new List<string> { "خطا: " + ex.Message };
             }
 
             StateHasChanged();
@@ -825,9 +834,9 @@ namespace SynoTia.Components.Pages.Convertor
 
         private async Task<string> ConvertToBase64(IBrowserFile file)
         {
-            // Same 10 MB cap as the upload. It is applied when reading, so a larger file fails
-            // inside CopyToAsync.
-            var stream = file.OpenReadStream(maxAllowedSize: 10 * 1024 * 1024); // 10MB
+            // Same 10 MB cap as the upload. It is checked against the file's size when the stream
+            // is opened, so a larger file fails there.
+            using var stream = file.OpenReadStream(maxAllowedSize: 10 * 1024 * 1024); // 10MB
             using var memoryStream = new MemoryStream();
             await stream.CopyToAsync(memoryStream);
             var bytes = memoryStream.ToArray();
@@ -855,18 +864,18 @@ namespace SynoTia.Components.Pages.Convertor
             // file name. Each file is opened again here; the data URL made for the preview is not
             // reused.
             var content = new MultipartFormDataContent();
-            foreach (var file in selectedFiles)
-            {
-                // The 10 MB limit (10 × 1024 × 1024 = 10,485,760 bytes) matches the hint text. The
-                // limit is enforced while the stream is read, which happens inside PostAsync, so
-                // an oversized file lands in the catch below.
-                var stream = file.OpenReadStream(maxAllowedSize: 10 * 1024 * 1024);
-                var fileContent = new StreamContent(stream);
-                content.Add(fileContent, "files", file.Name);
-            }
-
             try
             {
+                foreach (var file in selectedFiles)
+                {
+                    // The 10 MB limit (10 × 1024 × 1024 = 10,485,760 bytes) matches the hint text.
+                    // OpenReadStream checks it against the file's size, so an oversized file lands
+                    // in the catch below.
+                    var stream = file.OpenReadStream(maxAllowedSize: 10 * 1024 * 1024);
+                    var fileContent = new StreamContent(stream);
+                    content.Add(fileContent, "files", file.Name);
+                }
+
                 // A relative path, so it is resolved against the injected HttpClient's
                 // BaseAddress.
                 var response = await HttpClient.PostAsync("/ImageToTextOCR", content);

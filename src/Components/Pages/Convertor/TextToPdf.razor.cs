@@ -444,11 +444,11 @@ namespace SynoTia.Components.Pages.Convertor
             // The script is wrapped in a block so that dotNetHelper and escapeHtml stay local, and
             // only the three window functions are shared. The text is rendered at scale 2 and
             // placed 190mm wide, 10mm from the left edge. Its height is scaled by the same ratio,
-            // and each extra A4 page draws the same image shifted up by 277mm. For example, a
-            // canvas 1588 by 3200 pixels gives 3200 * 190 / 1588 ≈ 382.9mm of height. That leaves
-            // 105.9mm after the first page, so a second page draws the image at -277mm, and the
-            // remaining height drops to about -171mm, which ends the loop. The result is returned
-            // as base64 without the data-URL prefix, so that C# can decode it directly.
+            // and each extra A4 page draws the same image shifted up by the page's 297mm. For
+            // example, a canvas 1588 by 3200 pixels gives 3200 * 190 / 1588 ≈ 382.9mm of height.
+            // That leaves 85.9mm after the first page, so a second page draws the image at -297mm,
+            // and the remaining height drops to about -211mm, which ends the loop. The result is
+            // returned as base64 without the data-URL prefix, so that C# can decode it directly.
             builder.AddMarkupContent(23, @"<script>
     {
         let dotNetHelper = null;
@@ -481,7 +481,7 @@ namespace SynoTia.Components.Pages.Convertor
 
                 // محاسبه ابعاد PDF
                 const imgWidth = 190; // mm
-                const pageHeight = 277; // mm
+                const pageHeight = 297; // mm
                 const imgHeight = (canvas.height * imgWidth) / canvas.width;
 
                 let pdf = new jsPDF('p', 'mm', 'a4');

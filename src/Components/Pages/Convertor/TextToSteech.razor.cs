@@ -101,6 +101,8 @@ namespace SynoTia.Components.Pages.Convertor
             catch (Exception ex)
             {
                 _audioErrorMessage = $"خطا: {ex.Message}";
+                // Nothing plays after a failed call, so the play button comes back.
+                _isPlaying = false;
             }
             finally
             {

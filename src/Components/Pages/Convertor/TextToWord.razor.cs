@@ -126,8 +126,9 @@ public partial class TextToWord : AppComponnetBase, IDisposable
                 return;
             }
 
-            // Newlines become <br> so line breaks survive in the HTML body.
-            string htmlContent = text.Replace("\n", "<br>");
+            // The text is HTML-encoded so that <, > and & show as written, then newlines become
+            // <br> so line breaks survive in the HTML body.
+            string htmlContent = System.Net.WebUtility.HtmlEncode(text).Replace("\n", "<br>");
 
             // Braces are doubled because this is an interpolated string, and a fontSize of "12"
             // becomes 12pt.

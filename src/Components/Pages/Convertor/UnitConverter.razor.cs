@@ -7,6 +7,7 @@ namespace SynoTia.Components.Pages.Convertor
     using Microsoft.JSInterop;
     using System.Collections.Generic;
     using System.Linq;
+    using System.Globalization;
 
     /// <summary>
     /// Renders inside the FooterHasNoHeader layout, which is why this page draws its own header.
@@ -224,8 +225,9 @@ namespace SynoTia.Components.Pages.Convertor
             builder.AddAttribute(28, "class", "number-input");
             builder.AddAttribute(29, "placeholder", "مقدار را وارد کنید");
             // The value is written out one way from inputValue; there is no two-way binding. User
-            // text only reaches inputValue through OnValueChange.
-            builder.AddAttribute(30, "value", (object)inputValue);
+            // text only reaches inputValue through OnValueChange. It is written with a dot, the
+            // only decimal separator a number input accepts.
+            builder.AddAttribute(30, "value", inputValue.ToString(CultureInfo.InvariantCulture));
             // oninput fires on every keystroke, which is what makes the result update live.
             builder.AddAttribute(31, "oninput", EventCallback.Factory.Create<ChangeEventArgs>(this, OnValueChange));
             builder.CloseElement();
@@ -736,9 +738,9 @@ namespace SynoTia.Components.Pages.Convertor
         {
             // An entry that does not parse as a double leaves both inputValue and the displayed
             // result at their last values. That includes an empty box or a half-typed number.
-            // Parsing uses the current culture, so the decimal separator it accepts follows the
-            // device locale.
-            if (double.TryParse(e.Value?.ToString(), out double value))
+            // Parsing uses the invariant culture, because a number input always reports a dot as
+            // its decimal separator, whatever the device locale.
+            if (double.TryParse(e.Value?.ToString(), NumberStyles.Float, CultureInfo.InvariantCulture, out double value))
             {
                 inputValue = value;
                 UpdateResult();

@@ -125,11 +125,11 @@ public class NumberToText : AppComponnetBase
         // Converts a number to Persian words in groups of three digits. parseInt stops at the
         // first non-digit, so "12.7" gives twelve, and anything that does not start with a number
         // gives "-". Groups that are zero are left out, so 1000005 becomes one million and five
-        // with no thousand part. Only four scale words exist, so the scale lookup runs past the
-        // table once the value reaches 10^12. The negative branch never runs because the loop
-        // condition is num > 0, so a negative value yields an empty string. Example: 2345 splits
-        // into 345 and 2, giving two thousand and three hundred forty-five, joined with " و ".
-        __builder.AddMarkupContent(44, "<script>\r\n    window.numberToPersianWords = (input) => {\r\n        const number = parseInt(input, 10);\r\n        if (isNaN(number)) return \"-\";\r\n\r\n        if (number === 0) return \"صفر\";\r\n\r\n        const ones = [\"\", \"یک\", \"دو\", \"سه\", \"چهار\", \"پنج\", \"شش\", \"هفت\", \"هشت\", \"نه\"];\r\n        const teens = [\"ده\", \"یازده\", \"دوازده\", \"سیزده\", \"چهارده\", \"پانزده\", \"شانزده\", \"هفده\", \"هجده\", \"نوزده\"];\r\n        const tens = [\"\", \"\", \"بیست\", \"سی\", \"چهل\", \"پنجاه\", \"شصت\", \"هفتاد\", \"هشتاد\", \"نود\"];\r\n        const hundreds = [\"\", \"یکصد\", \"دویست\", \"سیصد\", \"چهارصد\", \"پانصد\", \"ششصد\", \"هفتصد\", \"هشتصد\", \"نهصد\"];\r\n        const scales = [\"\", \"هزار\", \"میلیون\", \"میلیارد\"];\r\n\r\n        const convertThreeDigits = (num) => {\r\n            const h = Math.floor(num / 100);\r\n            const remainder = num % 100;\r\n            let result = \"\";\r\n\r\n            if (h > 0) result += hundreds[h];\r\n\r\n            if (remainder > 0) {\r\n                if (remainder < 10) result += (result === \"\" ? \"\" : \" و \") + ones[remainder];\r\n                else if (remainder < 20) result += (result === \"\" ? \"\" : \" و \") + teens[remainder - 10];\r\n                else {\r\n                    const t = Math.floor(remainder / 10);\r\n                    const o = remainder % 10;\r\n                    result += (result === \"\" ? \"\" : \" و \") + tens[t];\r\n                    if (o > 0) result += \" و \" + ones[o];\r\n                }\r\n            }\r\n\r\n            return result;\r\n        };\r\n\r\n        const parts = [];\r\n        let scaleIndex = 0;\r\n        let num = number;\r\n\r\n        while (num > 0) {\r\n            const part = num % 1000;\r\n            if (part > 0) {\r\n                let partText = convertThreeDigits(part);\r\n                if (scaleIndex > 0) partText += \" \" + scales[scaleIndex];\r\n                parts.unshift(partText);\r\n            }\r\n            num = Math.floor(num / 1000);\r\n            scaleIndex++;\r\n        }\r\n\r\n        return parts.join(\" و \");\r\n    };\r\n</script>");
+        // with no thousand part. The scale words reach 10^15, which covers every integer that a
+        // JavaScript number holds exactly. A negative value is written as "منفی" followed by the
+        // words of its absolute value. Example: 2345 splits into 345 and 2, giving two thousand
+        // and three hundred forty-five, joined with " و ".
+        __builder.AddMarkupContent(44, "<script>\r\n    window.numberToPersianWords = (input) => {\r\n        const number = parseInt(input, 10);\r\n        if (isNaN(number)) return \"-\";\r\n\r\n        if (number === 0) return \"صفر\";\r\n        if (number < 0) return \"منفی \" + window.numberToPersianWords(-number);\r\n\r\n        const ones = [\"\", \"یک\", \"دو\", \"سه\", \"چهار\", \"پنج\", \"شش\", \"هفت\", \"هشت\", \"نه\"];\r\n        const teens = [\"ده\", \"یازده\", \"دوازده\", \"سیزده\", \"چهارده\", \"پانزده\", \"شانزده\", \"هفده\", \"هجده\", \"نوزده\"];\r\n        const tens = [\"\", \"\", \"بیست\", \"سی\", \"چهل\", \"پنجاه\", \"شصت\", \"هفتاد\", \"هشتاد\", \"نود\"];\r\n        const hundreds = [\"\", \"یکصد\", \"دویست\", \"سیصد\", \"چهارصد\", \"پانصد\", \"ششصد\", \"هفتصد\", \"هشتصد\", \"نهصد\"];\r\n        const scales = [\"\", \"هزار\", \"میلیون\", \"میلیارد\", \"تریلیون\", \"کوادریلیون\"];\r\n\r\n        const convertThreeDigits = (num) => {\r\n            const h = Math.floor(num / 100);\r\n            const remainder = num % 100;\r\n            let result = \"\";\r\n\r\n            if (h > 0) result += hundreds[h];\r\n\r\n            if (remainder > 0) {\r\n                if (remainder < 10) result += (result === \"\" ? \"\" : \" و \") + ones[remainder];\r\n                else if (remainder < 20) result += (result === \"\" ? \"\" : \" و \") + teens[remainder - 10];\r\n                else {\r\n                    const t = Math.floor(remainder / 10);\r\n                    const o = remainder % 10;\r\n                    result += (result === \"\" ? \"\" : \" و \") + tens[t];\r\n                    if (o > 0) result += \" و \" + ones[o];\r\n                }\r\n            }\r\n\r\n            return result;\r\n        };\r\n\r\n        const parts = [];\r\n        let scaleIndex = 0;\r\n        let num = number;\r\n\r\n        while (num > 0) {\r\n            const part = num % 1000;\r\n            if (part > 0) {\r\n                let partText = convertThreeDigits(part);\r\n                if (scaleIndex > 0) partText += \" \" + scales[scaleIndex];\r\n                parts.unshift(partText);\r\n            }\r\n            num = Math.floor(num / 1000);\r\n            scaleIndex++;\r\n        }\r\n\r\n        return parts.join(\" و \");\r\n    };\r\n</script>");
     }
 
     /// <summary>
@@ -167,8 +167,17 @@ public class NumberToText : AppComponnetBase
         {
             // Writing to the clipboard goes through the browser Clipboard API, which returns a
             // promise. Awaiting it makes the confirmation below appear only after the write has
-            // finished, and an exception here skips the alert.
-            await JS.InvokeVoidAsync("navigator.clipboard.writeText", OutputText);
+            // finished. A refused write (no permission, or the page lacks focus) skips it and
+            // shows an error alert instead.
+            try
+            {
+                await JS.InvokeVoidAsync("navigator.clipboard.writeText", OutputText);
+            }
+            catch (JSException)
+            {
+                await JS.InvokeVoidAsync("alert", "کپی متن انجام نشد!");
+                return;
+            }
             // Uses the browser's blocking alert as confirmation, which holds up the page until the
             // user dismisses it.
             await JS.InvokeVoidAsync("alert", "متن با موفقیت کپی شد!");
