@@ -196,7 +196,7 @@ public class AccountPageTests : AppTestContext
     [Fact]
     public void Profile_says_when_its_save_or_upload_fails()
     {
-        Services.AddScoped(_ => new HttpClient(new UploadFails()) { BaseAddress = new Uri("https://api.toolbox.example/") });
+        UseServer(request => request.Method == HttpMethod.Post ? throw new HttpRequestException("قطع شبکه") : Json("""{"fullName":"مریم احمدی"}"""), "https://api.toolbox.example/");
         var page = Render<UserProfile>();
         // The save goes through the page's own client, which the tests' process cannot reach.
         page.Find("a[aria-label='پروفایل']").Click();
@@ -214,12 +214,5 @@ public class AccountPageTests : AppTestContext
             Count++;
             return () => Count--;
         }
-    }
-
-    private sealed class UploadFails : HttpMessageHandler
-    {
-        protected override Task<HttpResponseMessage> SendAsync(HttpRequestMessage request, CancellationToken token) =>
-            request.Method == HttpMethod.Post ? throw new HttpRequestException("قطع شبکه")
-                : Task.FromResult(new HttpResponseMessage { Content = new StringContent("""{"fullName":"مریم احمدی"}""", System.Text.Encoding.UTF8, "application/json") });
     }
 }

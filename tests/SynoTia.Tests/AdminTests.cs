@@ -129,7 +129,7 @@ public class AdminInputTests : AppTestContext
     [Fact]
     public void DashbordPannel_refuses_a_picture_over_five_million_bytes_with_a_message()
     {
-        Answer("[]");
+        UseServer(_ => Json("[]"));
         var page = Render<DashbordPannel>();
         page.Find("button.btn-primary").Click();
         page.FindComponent<InputFile>().UploadFiles(Big);
@@ -139,7 +139,7 @@ public class AdminInputTests : AppTestContext
     [Fact]
     public void ImageCreatedProject_takes_one_picture_per_input_and_refuses_one_over_five_million_bytes()
     {
-        Answer("""{"Project_ID":30,"ProjectImages":[{"ProjectImageID":1,"Images":"a.png"}]}""");
+        UseServer(_ => Json("""{"Project_ID":30,"ProjectImages":[{"ProjectImageID":1,"Images":"a.png"}]}"""));
         var page = Render<ImageCreatedProject>(p => p.Add(c => c.Project_ID, 30));
         page.WaitForElement("#file-input");
         Assert.All(page.FindAll("input[type=file]"), input => Assert.False(input.HasAttribute("multiple")));
@@ -150,17 +150,8 @@ public class AdminInputTests : AppTestContext
     [Fact]
     public void PageAppTool_leaves_a_project_without_images_to_the_fallback_picture()
     {
-        Answer("""[{"Project_ID":1,"ProjectName":"بی‌تصویر","ProjectImages":[]}]""");
+        UseServer(_ => Json("""[{"Project_ID":1,"ProjectName":"بی‌تصویر","ProjectImages":[]}]"""));
         var page = Render<PageAppTool>(p => p.Add(c => c.ProjectID, 1));
         Assert.False(page.WaitForElement(".item-card-gradual source").HasAttribute("srcset"));
-    }
-
-    private void Answer(string json) =>
-        Services.AddScoped(_ => new HttpClient(new Answering(json)) { BaseAddress = new Uri("https://api.shop.example/") });
-
-    private class Answering(string json) : HttpMessageHandler
-    {
-        protected override Task<HttpResponseMessage> SendAsync(HttpRequestMessage request, CancellationToken token) =>
-            Task.FromResult(new HttpResponseMessage(System.Net.HttpStatusCode.OK) { Content = new StringContent(json, Encoding.UTF8, "application/json") });
     }
 }

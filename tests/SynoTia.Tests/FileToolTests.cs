@@ -325,16 +325,10 @@ public class PointSaveTests : AppTestContext
     [Fact]
     public void Point_says_the_save_failed_when_the_server_refuses_it()
     {
-        Services.AddScoped(_ => new HttpClient(new Refusing()) { BaseAddress = new Uri("https://api.shop.example/") });
+        UseServer(_ => new HttpResponseMessage(System.Net.HttpStatusCode.BadRequest));
         JSInterop.Setup<string>("getImageData").SetResult("data:image/png;base64,iVBORw0KGgo=");
         Render<Points>().Find(".btn-save-server").Click();
         Assert.Equal("ذخیره نقاشی در سرور ناموفق بود.", JSInterop.VerifyInvoke("alert").Arguments[0]);
-    }
-
-    private class Refusing : HttpMessageHandler
-    {
-        protected override Task<HttpResponseMessage> SendAsync(HttpRequestMessage request, CancellationToken token) =>
-            Task.FromResult(new HttpResponseMessage(System.Net.HttpStatusCode.BadRequest));
     }
 }
 

@@ -76,7 +76,7 @@ public class HomeCacheTests : AppTestContext
     [InlineData(true, "از سرور", "از حافظه")] // kept past its expiry
     public void Home_shows_the_categories_kept_in_preferences_before_the_servers(bool expired, string shown, string notShown)
     {
-        Services.AddScoped(_ => new HttpClient(new Server()) { BaseAddress = new Uri("https://api.shop.example/") });
+        UseServer(Serve);
         Preferences.Set("categories", """[{"Category_ID":99,"CategoryName":"از حافظه"}]""");
         Preferences.Set("categories_expiry", DateTime.UtcNow.AddHours(expired ? -1 : 1).Ticks);
         try
@@ -94,7 +94,7 @@ public class HomeCacheTests : AppTestContext
     [Fact]
     public async Task SmartUpdate_refreshes_a_category_edited_with_the_same_count()
     {
-        Services.AddScoped(_ => new HttpClient(new Server()) { BaseAddress = new Uri("https://api.shop.example/") });
+        UseServer(Serve);
         Preferences.Set("categories_count", """[{"CategoryId":1,"ItemCount":1,"LastUpdate":"2025-01-01T00:00:00"}]""");
         Preferences.Set("home_all_data", """{"1":[{"Project_ID":5,"ProjectName":"کهنه"}]}""");
         try
@@ -108,15 +108,11 @@ public class HomeCacheTests : AppTestContext
         }
     }
 
-    private class Server : HttpMessageHandler
+    private static HttpResponseMessage Serve(HttpRequestMessage request) => Json(request.RequestUri.AbsolutePath switch
     {
-        protected override Task<HttpResponseMessage> SendAsync(HttpRequestMessage request, CancellationToken token) =>
-            Task.FromResult(new HttpResponseMessage { Content = new StringContent(request.RequestUri.AbsolutePath switch
-            {
-                "/GetCategory" => """[{"Category_ID":98,"CategoryName":"از سرور"}]""",
-                "/api/GetCategoriesCount" => """[{"categoryId":1,"itemCount":1,"lastUpdate":"2025-01-02T00:00:00"}]""",
-                "/GetProjectTenCategoryApp/1" => """[{"Project_ID":5,"ProjectName":"تازه"}]""",
-                _ => "[]"
-            }, System.Text.Encoding.UTF8, "application/json") });
-    }
+        "/GetCategory" => """[{"Category_ID":98,"CategoryName":"از سرور"}]""",
+        "/api/GetCategoriesCount" => """[{"categoryId":1,"itemCount":1,"lastUpdate":"2025-01-02T00:00:00"}]""",
+        "/GetProjectTenCategoryApp/1" => """[{"Project_ID":5,"ProjectName":"تازه"}]""",
+        _ => "[]"
+    });
 }
