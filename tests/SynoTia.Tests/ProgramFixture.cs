@@ -97,7 +97,10 @@ public sealed class ProgramFixture : IAsyncLifetime
             await page.Keyboard.PressAsync(code[i].ToString());
         }
         await page.Locator("a", new() { HasText = "ورود" }).ClickAsync();
-        if (!wrongCode) await Expect(page).ToHaveURLAsync(new Regex("/home$"), new() { Timeout = 15000 });
+        if (wrongCode) return;
+        await Expect(page).ToHaveURLAsync(new Regex("/home$"), new() { Timeout = 15000 });
+        // The app's one session (UserSeessionDTo) is set when the menu has read the token, not at the URL.
+        await Expect(page.Locator("#mdllSidebar-connected .text-user p")).ToHaveTextAsync(phone);
     }
 
     public async Task DisposeAsync()
