@@ -12,12 +12,12 @@ namespace SynoTia.Services.Authentication
     public class CustomAuthenticationStateProvider : AuthenticationStateProvider
     {
         [Inject]
-        protected Blazored.LocalStorage.ILocalStorageService _HttpContextAccessor { get; set; }
+        protected Blazored.LocalStorage.ILocalStorageService _localStorage { get; set; }
 
         private ClaimsPrincipal _anonymous = new ClaimsPrincipal(new ClaimsIdentity());
-        public CustomAuthenticationStateProvider(Blazored.LocalStorage.ILocalStorageService httpContextAccessor)
+        public CustomAuthenticationStateProvider(Blazored.LocalStorage.ILocalStorageService localStorage)
         {
-            _HttpContextAccessor = httpContextAccessor;
+            _localStorage = localStorage;
         }
         public override async Task<AuthenticationState> GetAuthenticationStateAsync()
         {
@@ -26,13 +26,13 @@ namespace SynoTia.Services.Authentication
                 // A missing item falls back to the literal "Token", which the check below treats
                 // as signed out. Quotes are trimmed because a JSON-serialized string is stored
                 // with surrounding quotes.
-                string result = await _HttpContextAccessor.GetItemAsStringAsync("Token") ?? "Token";
-                var temp = result.Trim('"');
-                if (temp != null && temp != "" && temp != "Token")
+                string result = await _localStorage.GetItemAsStringAsync("Token") ?? "Token";
+                var tokenText = result.Trim('"');
+                if (tokenText != null && tokenText != "" && tokenText != "Token")
                 {
                     // The token must carry "UserID" and "Role" claims. A missing claim or an
                     // unreadable token throws, and the catch returns the anonymous state.
-                    var token = new JwtSecurityTokenHandler()?.ReadToken(temp) as JwtSecurityToken;
+                    var token = new JwtSecurityTokenHandler()?.ReadToken(tokenText) as JwtSecurityToken;
                     var UID = token.Claims.FirstOrDefault(u => u.Type == "UserID").Value;
                     var UserRole = token.Claims.FirstOrDefault(u => u.Type == "Role").Value;
 
@@ -41,7 +41,7 @@ namespace SynoTia.Services.Authentication
                             new ClaimsIdentity(
                                 new List<Claim> {
                                         new Claim("UserID", UID),
-                                        new Claim("Token", temp),
+                                        new Claim("Token", tokenText),
                                         new Claim(ClaimTypes.Role, UserRole),
                                 }, "JwtAuth"))));
                 }
