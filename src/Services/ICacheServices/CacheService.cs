@@ -2,7 +2,6 @@ using System.Collections.Concurrent;
 using Microsoft.Extensions.Logging;
 using Microsoft.Maui.Storage;
 using Newtonsoft.Json;
-using Preferences = Microsoft.Maui.Storage.Preferences;
 
 namespace SynoTia.Services.ICacheServices;
 
