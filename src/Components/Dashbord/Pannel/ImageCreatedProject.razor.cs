@@ -26,12 +26,12 @@ namespace SynoTia.Components.Dashbord.Pannel;
 public class ImageCreatedProject : AppComponnetBase
 {
 
-    private ProjectViewModel _productToDo = new();
+    private ProjectViewModel _project = new();
     private bool _isSaving;
     private bool _isRemoving;
     private bool _isLoading;
     private string _profileImageUrl;
-    private string? _profileImageError;
+    private string? _imageMessage;
     private string _profileImageUploadUrl;
     private string _profileImageRemoveUrl;
     private Action _unsubscribe = null!;
@@ -51,7 +51,7 @@ public class ImageCreatedProject : AppComponnetBase
         {
             // forceLoad and replace are both false, so the redirect stays inside the app and the
             // page remains in history.
-            NavigationManager.NavigateTo($"/login", false, false);
+            NavigationManager.NavigateTo("/login", false, false);
         }
         await base.OnAfterRenderAsync(firstRender);
     }
@@ -62,7 +62,7 @@ public class ImageCreatedProject : AppComponnetBase
         // GetFromJsonAsync throws on a non-success status. A literal JSON null falls back to an
         // empty model so the render loop has an object to read.
         var result = await HttpClient.GetFromJsonAsync<ProjectViewModel>($"{ApiLinks.GetProjectID}/{Project_ID}");
-        _productToDo = result ?? new ProjectViewModel();
+        _project = result ?? new ProjectViewModel();
 
 
         // The photo list renders only once this is non-empty. That means no rows appear until
@@ -109,15 +109,15 @@ public class ImageCreatedProject : AppComponnetBase
 
         if (response.IsSuccessStatusCode)
         {
-            await RefreshProfileData();
+            await RefreshProjectData();
             await InvokeAsync(StateHasChanged);
             // The message is assigned after the explicit re-render, so it appears on the render
             // that follows the handler's completion.
-            _profileImageError = "تصویر با موفقیت آپلود شد!";
+            _imageMessage = "تصویر با موفقیت آپلود شد!";
         }
         else
         {
-            _profileImageError = "تصویر با خطا مواجه شد، لطفا مجدد بارگذاری کنید!";
+            _imageMessage = "تصویر با خطا مواجه شد، لطفا مجدد بارگذاری کنید!";
         }
     }
     
@@ -130,7 +130,7 @@ public class ImageCreatedProject : AppComponnetBase
     {
         if (e.File.Size > 5000000)
         {
-            _profileImageError = "حجم تصویر نباید بیشتر از 5 مگابایت باشد!";
+            _imageMessage = "حجم تصویر نباید بیشتر از 5 مگابایت باشد!";
             return;
         }
         using var content = new MultipartFormDataContent();
@@ -167,14 +167,14 @@ public class ImageCreatedProject : AppComponnetBase
         var response = await HttpClient.PostAsync(ApiLinks.ApiBaseAddress + "/" + ApiLinks.UploadEditImageProject + "/" + imageID, content);
         if (response.IsSuccessStatusCode)
         {
-            await RefreshProfileData();
+            await RefreshProjectData();
             await InvokeAsync(StateHasChanged);
-            _profileImageError = "تصویر با موفقیت آپلود شد!";
+            _imageMessage = "تصویر با موفقیت آپلود شد!";
 
         }
         else
         {
-            _profileImageError = "تصویر با با خطا مواجه شد لطفا مجدد بارگذاری کنید!";
+            _imageMessage = "تصویر با با خطا مواجه شد لطفا مجدد بارگذاری کنید!";
 
         }
         var resultContent = await response.Content.ReadAsStringAsync();
@@ -196,7 +196,7 @@ public class ImageCreatedProject : AppComponnetBase
             // built on ApiBaseAddress instead. A non-success status does not throw, so the refresh
             // runs either way.
             await HttpClient.DeleteAsync(ApiLinks.RemoveImageProject + "/" + imageid);
-            await RefreshProfileData();
+            await RefreshProjectData();
         }
         catch (Exception e)
         {
@@ -208,7 +208,7 @@ public class ImageCreatedProject : AppComponnetBase
             // for the rest of the page's life.
             _isRemoving = false;
         }
-        await RefreshProfileData();
+        await RefreshProjectData();
 
 
         await InvokeAsync(StateHasChanged);
@@ -222,7 +222,7 @@ public class ImageCreatedProject : AppComponnetBase
     {
         if (e.File.Size > 5000000)
         {
-            _profileImageError = "حجم تصویر نباید بیشتر از 5 مگابایت باشد!";
+            _imageMessage = "حجم تصویر نباید بیشتر از 5 مگابایت باشد!";
             return;
         }
         using var content = new MultipartFormDataContent();
@@ -252,14 +252,14 @@ public class ImageCreatedProject : AppComponnetBase
         var response = await HttpClient.PostAsync(ApiLinks.ApiBaseAddress + "/" + ApiLinks.UploadImageToProjectOne + "/" + Project_ID, content);
         if (response.IsSuccessStatusCode)
         {
-            await RefreshProfileData();
+            await RefreshProjectData();
             await InvokeAsync(StateHasChanged);
-            _profileImageError = "تصویر با موفقیت آپلود شد!";
+            _imageMessage = "تصویر با موفقیت آپلود شد!";
 
         }
         else
         {
-            _profileImageError = "تصویر با با خطا مواجه شد لطفا مجدد بارگذاری کنید!";
+            _imageMessage = "تصویر با با خطا مواجه شد لطفا مجدد بارگذاری کنید!";
 
         }
         var resultContent = await response.Content.ReadAsStringAsync();
@@ -272,7 +272,7 @@ public class ImageCreatedProject : AppComponnetBase
     /// <summary>
     /// The relative path depends on HttpClient.BaseAddress.
     /// </summary>
-    private Task<ProjectViewModel?> GetCurrentUser()
+    private Task<ProjectViewModel?> GetProject()
     {
         return HttpClient.GetFromJsonAsync<ProjectViewModel>($"{ApiLinks.GetProjectID}/{Project_ID}");
     }
@@ -281,12 +281,12 @@ public class ImageCreatedProject : AppComponnetBase
     /// Both fetches target the same path. The second result overwrites the first, and a null
     /// response in either leaves an empty model.
     /// </summary>
-    private async Task RefreshProfileData()
+    private async Task RefreshProjectData()
     {
-        var reuslt = await HttpClient.GetFromJsonAsync<ProjectViewModel>($"{ApiLinks.GetProjectID}/{Project_ID}");
-        _productToDo = reuslt ?? new ProjectViewModel();
-        var userData = await GetCurrentUser();
-        _productToDo = userData ?? new ProjectViewModel();
+        var result = await HttpClient.GetFromJsonAsync<ProjectViewModel>($"{ApiLinks.GetProjectID}/{Project_ID}");
+        _project = result ?? new ProjectViewModel();
+        var projectData = await GetProject();
+        _project = projectData ?? new ProjectViewModel();
         await InvokeAsync(StateHasChanged);
     }
 
@@ -306,11 +306,11 @@ public class ImageCreatedProject : AppComponnetBase
         builder.AddMarkupContent(9, "<label for=\"largeInput\">ویرایش عکس ها</label>");
         // Success and failure messages share the alert-success class, so the style alone does not
         // tell them apart.
-        if (!string.IsNullOrEmpty(_profileImageError))
+        if (!string.IsNullOrEmpty(_imageMessage))
         {
             builder.OpenElement(10, "p");
             builder.AddAttribute(11, "class", "alert alert-success ShowAlert");
-            builder.AddContent(12, _profileImageError);
+            builder.AddContent(12, _imageMessage);
             builder.CloseElement();
         }
         builder.OpenElement(13, "div");
@@ -319,7 +319,7 @@ public class ImageCreatedProject : AppComponnetBase
         {
             // Every row uses the same sequence numbers and no key. Rows are matched by position,
             // so removing one photo re-binds the rows that follow it.
-            foreach (var img in _productToDo.ProjectImages)
+            foreach (var img in _project.ProjectImages)
             {
                 builder.OpenElement(15, "div");
                 builder.AddAttribute(16, "class", "form-group upload-form");
