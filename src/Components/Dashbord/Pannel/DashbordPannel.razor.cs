@@ -42,7 +42,7 @@ public partial class DashbordPannel : AppComponnetBase
     {
         showAddCategoryForm = true;
     }
-    async Task EditeCategory()
+    async Task UpdateCategory()
     {
         if (showAddCategoryForm)
         {
@@ -139,10 +139,10 @@ public partial class DashbordPannel : AppComponnetBase
 
 
         // Create a new byte array content
-        var content1 = new ByteArrayContent(fileBytes);
+        var fileContent = new ByteArrayContent(fileBytes);
 
         // Add the byte array content to the multipart form data content
-        content.Add(content1, "file", e.File.Name);
+        content.Add(fileContent, "file", e.File.Name);
 
         string base64String = Convert.ToBase64String(fileBytes);
 
