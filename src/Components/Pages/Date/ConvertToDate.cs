@@ -6,8 +6,8 @@ using Microsoft.AspNetCore.Components.Web;
 
 namespace SynoTia.Components.Pages.Date
 {
-    [Microsoft.AspNetCore.Components.Layout(typeof(Layout.FooterHasNoHeader))]
-    [Microsoft.AspNetCore.Components.Route("/ConvertToDate")]
+    [Layout(typeof(Layout.FooterHasNoHeader))]
+    [Route("/ConvertToDate")]
     public class ConvertToDate : Layout.AppComponnetBase
     {
         /// <summary>
@@ -471,8 +471,8 @@ namespace SynoTia.Components.Pages.Date
             // Two-way binding done by hand: value shows DateInput, and oninput writes every
             // keystroke back. DateInput is therefore current when the convert button fires, with
             // no need for a blur or change event.
-            builder.AddAttribute(18, "value", BindConverter.FormatValue(DateInput, (CultureInfo)null));
-            builder.AddAttribute(19, "oninput", EventCallback.Factory.CreateBinder(this, value => DateInput = value, DateInput, (CultureInfo)null));
+            builder.AddAttribute(18, "value", BindConverter.FormatValue(DateInput, null));
+            builder.AddAttribute(19, "oninput", EventCallback.Factory.CreateBinder(this, value => DateInput = value, DateInput, null));
             // Tells the renderer that the oninput binder updates "value". The diff then accounts
             // for edits made in the browser instead of treating the attribute as unchanged.
             builder.SetUpdatesAttributeName("value");
@@ -677,7 +677,7 @@ namespace SynoTia.Components.Pages.Date
                 if (conversionType == "jalaliToGregorian")
                 {
                     // Convert Jalali to Gregorian
-                    var persianCalendar = new System.Globalization.PersianCalendar();
+                    var persianCalendar = new PersianCalendar();
                     try
                     {
                         // ToDateTime checks year, month and day against the Persian calendar,
@@ -705,7 +705,7 @@ namespace SynoTia.Components.Pages.Date
                         // the day within that month (February 29 only in leap years), and year
                         // 1–9999. Out-of-range values throw ArgumentOutOfRangeException.
                         DateTime gregorianDate = new DateTime(year, month, day);
-                        var persianCalendar = new System.Globalization.PersianCalendar();
+                        var persianCalendar = new PersianCalendar();
                         // Year, month and day are read from the same DateTime, so they describe
                         // one Persian date. A Gregorian date earlier than the range
                         // PersianCalendar supports throws ArgumentOutOfRangeException, and that
