@@ -343,11 +343,11 @@ namespace SynoTia.Components.Pages
             builder.OpenElement(66, "a");
             // foreach gives each pass its own item variable, so every card's handler keeps its own
             // project.
-            builder.AddAttribute(67, "onclick", EventCallback.Factory.Create<MouseEventArgs>(this, new Action(() =>
+            builder.AddAttribute(67, "onclick", EventCallback.Factory.Create<MouseEventArgs>(this, () =>
             {
                 // The view is counted in the background; the click does not wait for it
                 _ = GoToPage(item.Project_ID, item.IsGame ? item.GameUrl : item.UrlToPage);
-            })));
+            }));
             builder.AddAttribute(68, "class", "product-link");
             builder.AddAttribute(69, CssScope);
 
@@ -423,7 +423,7 @@ namespace SynoTia.Components.Pages
             // This is a two-way binding written by hand. The value comes from _Filter.ProjectName,
             // and onchange writes it back when the field loses focus, not on each key.
             builder.AddAttribute(134, "value", BindConverter.FormatValue(_Filter.ProjectName));
-            builder.AddAttribute(135, "onchange", EventCallback.Factory.CreateBinder(this, new Action<string>(value => _Filter.ProjectName = value), _Filter.ProjectName));
+            builder.AddAttribute(135, "onchange", EventCallback.Factory.CreateBinder(this, value => _Filter.ProjectName = value, _Filter.ProjectName));
             // Tells the renderer that onchange updates "value", so it keeps the value the user
             // typed when it diffs the element.
             builder.SetUpdatesAttributeName("value");
