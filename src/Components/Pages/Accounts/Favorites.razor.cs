@@ -17,7 +17,7 @@ namespace SynoTia.Components.Pages.Accounts
     {
         private const string ProjectImageUrl = "https://api.shop.example/ProjectImage/";
 
-        private List<ProjectViewModel> _Flower = new();
+        private List<ProjectViewModel> _favorites = new();
 
         protected override void BuildRenderTree(RenderTreeBuilder builder)
         {
@@ -33,7 +33,7 @@ namespace SynoTia.Components.Pages.Accounts
 
             // Each project renders as a cover link to its detail page, its name, and a delete
             // icon.
-            foreach (var item in _Flower)
+            foreach (var item in _favorites)
             {
                 // With no images FirstOrDefault yields null and the URL is the bare prefix, so the
                 // picture resolves to the folder path.
@@ -75,7 +75,7 @@ namespace SynoTia.Components.Pages.Accounts
                 builder.AddAttribute(31, "class", "out-link-edit visited");
                 // The lambda captures this iteration's item, so each delete icon removes its own
                 // project; sequence numbers repeat per item as Blazor expects inside loops.
-                builder.AddAttribute(32, "onclick", EventCallback.Factory.Create<MouseEventArgs>(this, () => DeleteEd(item.Project_ID)));
+                builder.AddAttribute(32, "onclick", EventCallback.Factory.Create<MouseEventArgs>(this, () => DeleteFavorite(item.Project_ID)));
                 builder.AddMarkupContent(33, "<i class=\"ri-delete-bin-3-fill\"></i>");
                 builder.CloseElement();
                 builder.CloseElement();
@@ -100,7 +100,7 @@ namespace SynoTia.Components.Pages.Accounts
                 var result = await HttpClient.GetFromJsonAsync<List<ProjectViewModel>>($"GetFavorite/{UserSeessionDTo.UserID}");
                 // A null JSON body becomes an empty list, so the render loop never iterates over
                 // null.
-                _Flower = result ?? new List<ProjectViewModel>();
+                _favorites = result ?? new List<ProjectViewModel>();
 
             }
 
@@ -110,7 +110,7 @@ namespace SynoTia.Components.Pages.Accounts
             }
             await base.OnInitializedAsync();
         }
-        private async Task DeleteEd(int pro)
+        private async Task DeleteFavorite(int projectId)
         {
             try
             {
@@ -119,7 +119,7 @@ namespace SynoTia.Components.Pages.Accounts
                 var UserID = 
                 UserSeessionDTo.UserID;
                 var accessToken = UserSeessionDTo.Token;
-                var request = new HttpRequestMessage(HttpMethod.Delete, $"DeleteFavorite/{UserID}/{pro}");
+                var request = new HttpRequestMessage(HttpMethod.Delete, $"DeleteFavorite/{UserID}/{projectId}");
                 request.Headers.Authorization = new AuthenticationHeaderValue("Bearer", accessToken);
                 // The DELETE is sent with the session's bearer token; the GET reloads use the
                 // client's default headers only.
@@ -138,7 +138,7 @@ namespace SynoTia.Components.Pages.Accounts
                 // The list is reloaded whether or not the delete succeeded, so the view reflects
                 // the server's current state either way.
                 var result = await HttpClient.GetFromJsonAsync<List<ProjectViewModel>>($"GetFavorite/{UserID}");
-                _Flower = result ?? new List<ProjectViewModel>();
+                _favorites = result ?? new List<ProjectViewModel>();
                 // InvokeAsync marshals the re-render onto the renderer's context after the awaits
                 // above.
                 await InvokeAsync(StateHasChanged);
