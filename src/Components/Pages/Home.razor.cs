@@ -35,7 +35,7 @@ namespace SynoTia.Components.Pages
         //profrssion 1
         private List<ProjectViewModel> OneProject = new();
         //3
-        private List<ProjectViewModel> TrwwProject = new();
+        private List<ProjectViewModel> ThreeProject = new();
         //4
         private List<ProjectViewModel> FourProject = new();
         //5 
@@ -44,7 +44,7 @@ namespace SynoTia.Components.Pages
         private List<ProjectViewModel> nineProject = new();
 
 
-        private List<ProjectViewModel> _Project = new();
+        private List<ProjectViewModel> _allProjects = new();
 
 
 
@@ -153,7 +153,7 @@ namespace SynoTia.Components.Pages
                     {
                         [1] = OneProject.Count,
                         [2] = starApp.Count,
-                        [3] = TrwwProject.Count,
+                        [3] = ThreeProject.Count,
                         [4] = FourProject.Count,
                         [5] = FiveProject.Count,
                         [6] = Games.Count,
@@ -276,7 +276,7 @@ namespace SynoTia.Components.Pages
         {
             new() { CategoryId = 1, ItemCount = OneProject.Count, LastUpdate = DateTime.Now },
             new() { CategoryId = 2, ItemCount = starApp.Count, LastUpdate = DateTime.Now },
-            new() { CategoryId = 3, ItemCount = TrwwProject.Count, LastUpdate = DateTime.Now },
+            new() { CategoryId = 3, ItemCount = ThreeProject.Count, LastUpdate = DateTime.Now },
             new() { CategoryId = 4, ItemCount = FourProject.Count, LastUpdate = DateTime.Now },
             new() { CategoryId = 5, ItemCount = FiveProject.Count, LastUpdate = DateTime.Now },
             new() { CategoryId = 6, ItemCount = Games.Count, LastUpdate = DateTime.Now },
@@ -340,7 +340,7 @@ namespace SynoTia.Components.Pages
                     {
                         case 1: OneProject = updatedItems; break;
                         case 2: starApp = updatedItems; break;
-                        case 3: TrwwProject = updatedItems; break;
+                        case 3: ThreeProject = updatedItems; break;
                         case 4: FourProject = updatedItems; break;
                         case 5: FiveProject = updatedItems; break;
                         case 6: Games = updatedItems; break;
@@ -350,12 +350,12 @@ namespace SynoTia.Components.Pages
                 }
 
                 // Unlike AssignDataToCategories, this concatenation does not include nineProject.
-                _Project = OneProject
+                _allProjects = OneProject
                     .Concat(Games)
                     .Concat(FiveProject)
                     .Concat(FourProject)
                     .Concat(starApp)
-                    .Concat(TrwwProject)
+                    .Concat(ThreeProject)
                     .Concat(ConvertAndAi)
                     .ToList();
 
@@ -384,7 +384,7 @@ namespace SynoTia.Components.Pages
             await JSRuntime.InvokeVoidAsync("showToast", message, "info", 2000);
         }
         /// <summary>
-        /// Key-to-field map: 1 OneProject, 2 starApp, 3 TrwwProject, 4 FourProject, 5 FiveProject,
+        /// Key-to-field map: 1 OneProject, 2 starApp, 3 ThreeProject, 4 FourProject, 5 FiveProject,
         /// 6 Games, 7 ConvertAndAi, 8 nineProject. A missing key leaves that field as a new empty
         /// list, not null, so Take and Count in the render never throw. The lists from the
         /// dictionary are assigned by reference, not copied.
@@ -393,7 +393,7 @@ namespace SynoTia.Components.Pages
         {
             OneProject = data.ContainsKey(1) ? data[1] : new List<ProjectViewModel>();
             starApp = data.ContainsKey(2) ? data[2] : new List<ProjectViewModel>();
-            TrwwProject = data.ContainsKey(3) ? data[3] : new List<ProjectViewModel>();
+            ThreeProject = data.ContainsKey(3) ? data[3] : new List<ProjectViewModel>();
             FourProject = data.ContainsKey(4) ? data[4] : new List<ProjectViewModel>();
             FiveProject = data.ContainsKey(5) ? data[5] : new List<ProjectViewModel>();
             Games = data.ContainsKey(6) ? data[6] : new List<ProjectViewModel>();
@@ -403,12 +403,12 @@ namespace SynoTia.Components.Pages
             // "Other tools" list built in this fixed order: 1, 6, 5, 4, 2, 3, 7, 8. The "other
             // tools" grid shows the first four of this list, so changing the order changes which
             // items appear there.
-            _Project = OneProject
+            _allProjects = OneProject
                 .Concat(Games)
                 .Concat(FiveProject)
                 .Concat(FourProject)
                 .Concat(starApp)
-                .Concat(TrwwProject)
+                .Concat(ThreeProject)
                 .Concat(ConvertAndAi)
                 .Concat(nineProject)
                 .ToList();
@@ -442,19 +442,19 @@ namespace SynoTia.Components.Pages
                 // تقسیم داده‌ها به دسته‌ها
                 OneProject = allData.ContainsKey(1) ? allData[1] : new List<ProjectViewModel>();
                 starApp = allData.ContainsKey(2) ? allData[2] : new List<ProjectViewModel>();
-                TrwwProject = allData.ContainsKey(3) ? allData[3] : new List<ProjectViewModel>();
+                ThreeProject = allData.ContainsKey(3) ? allData[3] : new List<ProjectViewModel>();
                 FourProject = allData.ContainsKey(4) ? allData[4] : new List<ProjectViewModel>();
                 FiveProject = allData.ContainsKey(5) ? allData[5] : new List<ProjectViewModel>();
                 Games = allData.ContainsKey(6) ? allData[6] : new List<ProjectViewModel>();
                 ConvertAndAi = allData.ContainsKey(7) ? allData[7] : new List<ProjectViewModel>();
 
                 // لیست کلی
-                _Project = OneProject
+                _allProjects = OneProject
                     .Concat(Games)
                     .Concat(FiveProject)
                     .Concat(FourProject)
                     .Concat(starApp)
-                    .Concat(TrwwProject)
+                    .Concat(ThreeProject)
                     .Concat(ConvertAndAi)
                     .ToList();
                 lastUpdateTime = DateTime.Now.ToString("HH:mm:ss");
@@ -475,7 +475,7 @@ namespace SynoTia.Components.Pages
                 isOffline = true;
                 if (category.Count == 0)
                 {
-                    var count = _Project.Count;
+                    var count = _allProjects.Count;
 
                 }
             }
@@ -552,13 +552,13 @@ namespace SynoTia.Components.Pages
         {
             try
             {
-                FavlowerViewModel flower = new FavlowerViewModel
+                FavlowerViewModel favorite = new FavlowerViewModel
                 {
                     ProjectID = Project_ID,
                     UserID = UserSeessionDTo.UserID,
 
                 };
-                var response = await HttpClient.PostAsJsonAsync("AddFavorite", flower);
+                var response = await HttpClient.PostAsJsonAsync("AddFavorite", favorite);
                 response.EnsureSuccessStatusCode();
 
                 etk.Show("با موفقیت به علاقه مندی های شما اضافه شد");
@@ -733,7 +733,7 @@ namespace SynoTia.Components.Pages
             builder.AddAttribute(80, CssScope);
             builder.AddMarkupContent(81, "<div class=\"un-title-default\" b-72v7mpq5rl><div class=\"text\" b-72v7mpq5rl><h2 b-72v7mpq5rl>دیگر ابزارهای ما</h2>\r\n            <p b-72v7mpq5rl>با ابزارهای متنوع ما می\u200Cتوانید تجربه\u200Cای کارآمد و بهینه داشته باشید.</p></div>\r\n        <div class=\"un-block-right\" b-72v7mpq5rl><a href=\"CategoryDetails\" class=\"icon-back\" aria-label=\"iconBtn\" b-72v7mpq5rl><i class=\"ri-arrow-drop-left-line\" b-72v7mpq5rl></i></a></div></div>");
             builder.OpenRegion(82);
-            RenderToolGrid(builder, _Project.Take(4), "professional-icon-box");
+            RenderToolGrid(builder, _allProjects.Take(4), "professional-icon-box");
             builder.CloseRegion();
             builder.CloseElement();
 
@@ -913,7 +913,7 @@ namespace SynoTia.Components.Pages
             _selectedItem = null;
         }
 
-        private void StopPropagation(Microsoft.AspNetCore.Components.Web.MouseEventArgs e)
+        private void StopPropagation(MouseEventArgs e)
         {
         }
 
