@@ -187,10 +187,10 @@ namespace SynoTia.Components.Pages.Tools
         // داده‌های واقعی شتاب‌سنجی
         private void Accelerometer_ReadingChanged(object sender, AccelerometerChangedEventArgs e)
         {
-            var strength = e.Reading.Acceleration;
+            var acceleration = e.Reading.Acceleration;
             // The magnitude includes gravity, so a device lying still still reports about 1 g
             // rather than 0.
-            var magnitude = Math.Sqrt(strength.X * strength.X + strength.Y * strength.Y + strength.Z * strength.Z); // محاسبه بزرگی شتاب
+            var magnitude = Math.Sqrt(acceleration.X * acceleration.X + acceleration.Y * acceleration.Y + acceleration.Z * acceleration.Z); // محاسبه بزرگی شتاب
             // Readings arrive off the renderer's thread, so the list is changed on the dispatcher,
             // not while a render reads it.
             InvokeAsync(() => UpdateRichterValue(magnitude));
