@@ -8,7 +8,6 @@ using Microsoft.AspNetCore.Components.Web;
 using Microsoft.JSInterop;
 using System.Globalization;
 using System.Net.Http.Json;
-using static SynoTia.Components.Pages.Tasks.TaskDashbord;
 
 namespace SynoTia.Components.Pages.Tasks
 {
