@@ -80,7 +80,7 @@ namespace SynoTia.Components.Identity
                     StyleSend = "display:none";
                     StylePassword = "display:block";
                     SuccessMessage = "کد با موفقیت ارسال شد!";
-                    etk.Show(SuccessMessage);
+                    toast.Show(SuccessMessage);
                 }
                 else
                 {
@@ -142,7 +142,7 @@ namespace SynoTia.Components.Identity
                 if (string.IsNullOrEmpty(registerUserSendViewModel.Code) || registerUserSendViewModel.Code.Length != 4)
                 {
                     ErrorMessage = "لطفا کد تایید را وارد کنید";
-                    etk.Show(ErrorMessage);
+                    toast.Show(ErrorMessage);
                     await InvokeAsync(StateHasChanged);
                     return; // جلوگیری از ادامه اجرا
                 }
@@ -167,7 +167,7 @@ namespace SynoTia.Components.Identity
                     if (token.Token == null)
                     {
                         ErrorMessage = "کد تایید صحیح نمی باشد";
-                        etk.Show(ErrorMessage);
+                        toast.Show(ErrorMessage);
                         return;
                     }
 
@@ -204,7 +204,7 @@ namespace SynoTia.Components.Identity
             catch
             {
                 ErrorMessage = "کد تایید صحیح نمی باشد!";
-                etk.Show(ErrorMessage);
+                toast.Show(ErrorMessage);
             }
 
             // This runs after the catch so that the error text set there is rendered.
@@ -219,9 +219,9 @@ namespace SynoTia.Components.Identity
         protected override void BuildRenderTree(RenderTreeBuilder builder)
         {
             builder.OpenComponent<Toast>(0);
-            // etk is only assigned after the first render. SendCode and DoSignIn call it from
+            // toast is only assigned after the first render. SendCode and DoSignIn call it from
             // click handlers, which can only fire once that render has happened.
-            builder.AddComponentReferenceCapture(1, component => etk = (Toast)component);
+            builder.AddComponentReferenceCapture(1, component => toast = (Toast)component);
             builder.CloseComponent();
             builder.AddMarkupContent(2, "\r\n<header class=\"default heade-sticky\"><div class=\"un-title-page go-back\"><a href=\"/\" class=\"icon visited\"><i class=\"ri-arrow-drop-right-line\"></i></a>\r\n<h1></h1></div>\r\n<div class=\"un-block-right\"><a href=\"/\" class=\"btn nav-link text-primary size-14 weight-500 pe-0 visited\">برگشت به صحفه ای اصلی</a></div></header>\r\n");
 

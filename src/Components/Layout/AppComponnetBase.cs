@@ -27,7 +27,7 @@ namespace SynoTia.Components.Layout
     public class AppComponnetBase : ComponentBase
     {
         [AutoInject]
-        protected Toast etk;
+        protected Toast toast;
         [Inject] protected IJSRuntime JSRuntime { get; set; }
         [Inject] protected NavigationManager NavigationManager { get; set; }
         [Inject] protected IsAuthentication IsAuthentication { get; set; }

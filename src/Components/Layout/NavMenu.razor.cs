@@ -68,7 +68,7 @@ namespace SynoTia.Components.Layout
             if (SelectedFile == null)
             {
                 UploadMessage = "هیچ استوری انتخاب نشده است.";
-                etk.Show(UploadMessage, "");
+                toast.Show(UploadMessage, "");
                 return;
             }
 
@@ -77,7 +77,7 @@ namespace SynoTia.Components.Layout
             if (SelectedFile.Size > MaxFileSize)
             {
                 UploadMessage = "حجم استوری بیشتر از حد مجاز (5 مگابایت) است.";
-                etk.Show(UploadMessage, "");
+                toast.Show(UploadMessage, "");
                 return;
             }
 
@@ -88,7 +88,7 @@ namespace SynoTia.Components.Layout
                 // upload here.
                 if (_user.FullName == null || _user.FullName == "")
                 {
-                    etk.Show("پروفایل و نام کاربری شما خالی میباشد", "");
+                    toast.Show("پروفایل و نام کاربری شما خالی میباشد", "");
                     return;
                 }
 
@@ -117,7 +117,7 @@ namespace SynoTia.Components.Layout
                 {
                     UploadMessage = "استوری با موفقیت آپلود شد!";
 
-                    etk.Show(UploadMessage, "");
+                    toast.Show(UploadMessage, "");
 
                 }
                 else
@@ -125,13 +125,13 @@ namespace SynoTia.Components.Layout
                     // A failed status shows the raw status code and response body to the user.
                     var error = await response.Content.ReadAsStringAsync();
                     UploadMessage = $"خطا: {response.StatusCode} - {error}";
-                    etk.Show(UploadMessage, "");
+                    toast.Show(UploadMessage, "");
                 }
             }
             catch (Exception ex)
             {
                 UploadMessage = "خطا در ارسال فایل: " + ex.Message;
-                etk.Show(UploadMessage, "");
+                toast.Show(UploadMessage, "");
             }
         }
 
@@ -278,7 +278,7 @@ namespace SynoTia.Components.Layout
         protected override void BuildRenderTree(RenderTreeBuilder builder)
         {
             builder.OpenComponent<Toast>(0);
-            builder.AddComponentReferenceCapture(1, toast => etk = (Toast)toast);
+            builder.AddComponentReferenceCapture(1, component => toast = (Toast)component);
             builder.CloseComponent();
             builder.AddMarkupContent(2, "\r\n\r\n");
 

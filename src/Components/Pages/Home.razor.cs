@@ -561,12 +561,12 @@ namespace SynoTia.Components.Pages
                 var response = await HttpClient.PostAsJsonAsync("AddFavorite", flower);
                 response.EnsureSuccessStatusCode();
 
-                etk.Show("با موفقیت به علاقه مندی های شما اضافه شد");
+                toast.Show("با موفقیت به علاقه مندی های شما اضافه شد");
             }
             catch (Exception ex)
             {
                 Console.WriteLine($"Error in PostFlower: {ex.Message}");
-                etk.Show("خطا در ارتباط با سرور", "خطا");
+                toast.Show("خطا در ارتباط با سرور", "خطا");
             }
 
 
@@ -602,9 +602,9 @@ namespace SynoTia.Components.Pages
         protected override void BuildRenderTree(RenderTreeBuilder builder)
         {
             builder.OpenComponent<Toast>(0);
-            // Captures the Toast instance into etk, which PostFlower uses. Before the first render
-            // completes, etk is not set yet.
-            builder.AddComponentReferenceCapture(1, value => etk = (Toast)value);
+            // Captures the Toast instance into toast, which PostFlower uses. Before the first render
+            // completes, toast is not set yet.
+            builder.AddComponentReferenceCapture(1, value => toast = (Toast)value);
             builder.CloseComponent();
 
             builder.OpenElement(2, "div");

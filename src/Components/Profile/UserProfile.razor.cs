@@ -85,7 +85,7 @@ public class UserProfile : AppComponnetBase
             {
                 messageClass = "alert-danger";
                 updateMessage = "فایلی انتخاب نشده است.";
-                etk.Show(updateMessage, messageClass);
+                toast.Show(updateMessage, messageClass);
                 await InvokeAsync(StateHasChanged);
                 return;
             }
@@ -96,7 +96,7 @@ public class UserProfile : AppComponnetBase
             {
                 messageClass = "alert-danger";
                 updateMessage = "حجم فایل بیشتر از حد مجاز است.";
-                etk.Show(updateMessage, messageClass);
+                toast.Show(updateMessage, messageClass);
                 await InvokeAsync(StateHasChanged);
                 return;
             }
@@ -131,13 +131,13 @@ public class UserProfile : AppComponnetBase
                 await GetUserRefresh();
                 messageClass = "alert-success";
                 updateMessage = "تصویر با موفقیت آپلود شد.";
-                etk.Show(updateMessage, messageClass);
+                toast.Show(updateMessage, messageClass);
             }
             else
             {
                 messageClass = "alert-danger";
                 updateMessage = "آپلود تصویر ناموفق بود.";
-                etk.Show(updateMessage, messageClass);
+                toast.Show(updateMessage, messageClass);
             }
 
             // This runs after both success and failure, so subscribers are notified either way.
@@ -149,7 +149,7 @@ public class UserProfile : AppComponnetBase
         {
             messageClass = "alert-danger";
             updateMessage = "خطا در آپلود تصویر: " + ex.Message;
-            etk.Show(updateMessage, messageClass);
+            toast.Show(updateMessage, messageClass);
             await InvokeAsync(StateHasChanged);
         }
     }
@@ -174,7 +174,7 @@ public class UserProfile : AppComponnetBase
             {
                 messageClass = "alert-success";
                 updateMessage = "اطلاعات با موفقیت به\u200cروزرسانی شد.";
-                etk.Show(updateMessage, messageClass);
+                toast.Show(updateMessage, messageClass);
 
                 PubSubServices.Publish("PROFILEUPDATED", userModel);
 
@@ -184,14 +184,14 @@ public class UserProfile : AppComponnetBase
             {
                 messageClass = "alert-danger";
                 updateMessage = "خطا در به\u200cروزرسانی اطلاعات.";
-                etk.Show(updateMessage, messageClass);
+                toast.Show(updateMessage, messageClass);
             }
         }
         catch (Exception ex)
         {
             messageClass = "alert-danger";
             updateMessage = "خطا در به\u200cروزرسانی اطلاعات: " + ex.Message;
-            etk.Show(updateMessage, messageClass);
+            toast.Show(updateMessage, messageClass);
         }
     }
 
@@ -211,8 +211,8 @@ public class UserProfile : AppComponnetBase
         builder.AddMarkupContent(0, "<header class=\"default heade-sticky\" b-v4ab413tqo><div class=\"un-title-page go-back\" b-v4ab413tqo><a href=\"Account\" class=\"icon visited\" b-v4ab413tqo><i class=\"ri-arrow-drop-right-line\" b-v4ab413tqo></i></a>\r\n        <h1 b-v4ab413tqo>ویرایش پروفایل</h1></div></header>\r\n");
 
         builder.OpenComponent<Expaction.Toast>(1);
-        // etk is assigned only after the first render has completed, so it is null before then.
-        builder.AddComponentReferenceCapture(2, toast => etk = (Expaction.Toast)toast);
+        // toast is assigned only after the first render has completed, so it is null before then.
+        builder.AddComponentReferenceCapture(2, component => toast = (Expaction.Toast)component);
         builder.CloseComponent();
         builder.AddMarkupContent(3, " \r\n");
 

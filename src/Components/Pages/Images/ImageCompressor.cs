@@ -32,7 +32,7 @@ namespace SynoTia.Components.Pages.Images
         protected override void BuildRenderTree(RenderTreeBuilder builder)
         {
             builder.OpenComponent<Toast>(0);
-            builder.AddComponentReferenceCapture(1, toast => etk = (Toast)toast);
+            builder.AddComponentReferenceCapture(1, component => toast = (Toast)component);
             builder.CloseComponent();
             builder.AddMarkupContent(2, "\r\n\r\n");
 
@@ -222,11 +222,11 @@ namespace SynoTia.Components.Pages.Images
             link.click();
         ");
 
-            // etk is set through the reference capture on the Toast component in BuildRenderTree,
+            // toast is set through the reference capture on the Toast component in BuildRenderTree,
             // so it is null until that component has rendered.
-            if (etk is not null)
+            if (toast is not null)
             {
-                etk.Show("تصویر با موفقیت ذخیره شد!", "");
+                toast.Show("تصویر با موفقیت ذخیره شد!", "");
             }
         }
     }

@@ -83,7 +83,7 @@ namespace SynoTia.Components.Pages.Tools
                 }
 
                 await DeviceStorage.SaveAsync(fileName, imageData);
-                etk.Show("تصویر ذخیره شد", fileName);
+                toast.Show("تصویر ذخیره شد", fileName);
             }
             catch (Exception ex)
             {
@@ -92,7 +92,7 @@ namespace SynoTia.Components.Pages.Tools
                 Console.WriteLine("خطا در ذخیره تصویر: " + ex.Message);
                 // The toast shows the same exception message as the log, under a fixed error
                 // title.
-                etk.Show("خطا در ذخیره تصویر", ex.Message);
+                toast.Show("خطا در ذخیره تصویر", ex.Message);
             }
         }
 
@@ -112,10 +112,10 @@ namespace SynoTia.Components.Pages.Tools
             // The toast is rendered first so its reference exists before any later markup or
             // script can trigger a save.
             builder.OpenComponent<Toast>(0);
-            // The captured reference is stored in etk, which the catch block in SaveImageAsync
+            // The captured reference is stored in toast, which the catch block in SaveImageAsync
             // uses to show an error toast. The field is assigned only after the first render, so a
             // call that fails before then would find no toast to show.
-            builder.AddComponentReferenceCapture(1, value => etk = (Toast)value);
+            builder.AddComponentReferenceCapture(1, value => toast = (Toast)value);
             builder.CloseComponent();
 
             // Static markup goes through AddMarkupContent as raw HTML. Blazor does not track
