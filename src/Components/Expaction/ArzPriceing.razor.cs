@@ -49,7 +49,7 @@ namespace SynoTia.Components.Expaction
                 __builder.AddAttribute(10, "class", "row");
                 // Indexing a missing key on a JObject yields null, and iterating null throws, so
                 // the feed must always contain this array once prices is non-null.
-                foreach (JToken item2 in prices["gold"])
+                foreach (JToken goldItem in prices["gold"])
                 {
                     // Each card opens four nested elements (column, card, body, and the heading or
                     // paragraphs inside), and the four CloseElement calls at the end of the loop
@@ -68,19 +68,19 @@ namespace SynoTia.Components.Expaction
                     __builder.AddMarkupContent(27, "<i class=\"fas fa-calendar-alt\"></i> ");
                     // Tokens are rendered through their string form, so a missing field shows as
                     // empty text rather than failing.
-                    __builder.AddContent(28, item2["date"]);
+                    __builder.AddContent(28, goldItem["date"]);
                     __builder.AddContent(29, " - ");
-                    __builder.AddContent(30, item2["time"]);
+                    __builder.AddContent(30, goldItem["time"]);
                     __builder.CloseElement();
                     __builder.AddMarkupContent(31, "\r\n                                ");
                     __builder.OpenElement(32, "p");
                     __builder.AddAttribute(33, "class", "card-text");
                     __builder.AddMarkupContent(35, "<i class=\"fas fa-tag\"></i> ");
-                    __builder.AddContent(36, item2["name"]);
+                    __builder.AddContent(36, goldItem["name"]);
                     __builder.AddContent(37, ": ");
-                    __builder.AddContent(38, item2["price"]);
+                    __builder.AddContent(38, goldItem["price"]);
                     __builder.AddContent(39, " ");
-                    __builder.AddContent(40, item2["unit"]);
+                    __builder.AddContent(40, goldItem["unit"]);
                     __builder.CloseElement();
                     __builder.AddMarkupContent(41, "\r\n                                ");
                     __builder.OpenElement(42, "p");
@@ -88,7 +88,7 @@ namespace SynoTia.Components.Expaction
                     __builder.AddMarkupContent(45, "<i class=\"fas fa-chart-line\"></i> تغییر: ");
                     // The percent sign is appended as literal markup, so the feed's value is
                     // expected to be a bare number without its own sign.
-                    __builder.AddContent(46, item2["change_percent"]);
+                    __builder.AddContent(46, goldItem["change_percent"]);
                     __builder.AddMarkupContent(47, "%\r\n                                ");
                     __builder.CloseElement();
                     __builder.CloseElement();
@@ -108,7 +108,7 @@ namespace SynoTia.Components.Expaction
                 __builder.AddAttribute(54, "class", "row");
                 // Same card layout as the gold section, with its own sequence numbers, reading the
                 // "currency" array.
-                foreach (JToken item3 in prices["currency"])
+                foreach (JToken currencyItem in prices["currency"])
                 {
                     __builder.OpenElement(56, "div");
                     __builder.AddAttribute(57, "class", "col-md-4 mb-3 ");
@@ -122,25 +122,25 @@ namespace SynoTia.Components.Expaction
                     __builder.OpenElement(68, "h5");
                     __builder.AddAttribute(69, "class", "card-title");
                     __builder.AddMarkupContent(71, "<i class=\"fas fa-calendar-alt\"></i> ");
-                    __builder.AddContent(72, item3["date"]);
+                    __builder.AddContent(72, currencyItem["date"]);
                     __builder.AddContent(73, " - ");
-                    __builder.AddContent(74, item3["time"]);
+                    __builder.AddContent(74, currencyItem["time"]);
                     __builder.CloseElement();
                     __builder.AddMarkupContent(75, "\r\n                                ");
                     __builder.OpenElement(76, "p");
                     __builder.AddAttribute(77, "class", "card-text");
                     __builder.AddMarkupContent(79, "<i class=\"fas fa-tag\"></i> ");
-                    __builder.AddContent(80, item3["name"]);
+                    __builder.AddContent(80, currencyItem["name"]);
                     __builder.AddContent(81, ": ");
-                    __builder.AddContent(82, item3["price"]);
+                    __builder.AddContent(82, currencyItem["price"]);
                     __builder.AddContent(83, " ");
-                    __builder.AddContent(84, item3["unit"]);
+                    __builder.AddContent(84, currencyItem["unit"]);
                     __builder.CloseElement();
                     __builder.AddMarkupContent(85, "\r\n                                ");
                     __builder.OpenElement(86, "p");
                     __builder.AddAttribute(87, "class", "card-text");
                     __builder.AddMarkupContent(89, "<i class=\"fas fa-chart-line\"></i> تغییر: ");
-                    __builder.AddContent(90, item3["change_percent"]);
+                    __builder.AddContent(90, currencyItem["change_percent"]);
                     __builder.AddMarkupContent(91, "%\r\n                                ");
                     __builder.CloseElement();
                     __builder.CloseElement();
@@ -158,7 +158,7 @@ namespace SynoTia.Components.Expaction
                 __builder.AddAttribute(98, "class", "row");
                 // Unlike the other two sections, the card body here gets no transparent background
                 // style, so its sequence numbers skip that attribute.
-                foreach (JToken item4 in prices["cryptocurrency"])
+                foreach (JToken cryptoItem in prices["cryptocurrency"])
                 {
                     __builder.OpenElement(100, "div");
                     __builder.AddAttribute(101, "class", "col-md-4 mb-3");
@@ -171,25 +171,25 @@ namespace SynoTia.Components.Expaction
                     __builder.OpenElement(111, "h5");
                     __builder.AddAttribute(112, "class", "card-title");
                     __builder.AddMarkupContent(114, "<i class=\"fas fa-calendar-alt\"></i> ");
-                    __builder.AddContent(115, item4["date"]);
+                    __builder.AddContent(115, cryptoItem["date"]);
                     __builder.AddContent(116, " - ");
-                    __builder.AddContent(117, item4["time"]);
+                    __builder.AddContent(117, cryptoItem["time"]);
                     __builder.CloseElement();
                     __builder.AddMarkupContent(118, "\r\n                                ");
                     __builder.OpenElement(119, "p");
                     __builder.AddAttribute(120, "class", "card-text");
                     __builder.AddMarkupContent(122, "<i class=\"fas fa-tag\"></i> ");
-                    __builder.AddContent(123, item4["name"]);
+                    __builder.AddContent(123, cryptoItem["name"]);
                     __builder.AddContent(124, ": ");
-                    __builder.AddContent(125, item4["price"]);
+                    __builder.AddContent(125, cryptoItem["price"]);
                     __builder.AddContent(126, " ");
-                    __builder.AddContent(127, item4["unit"]);
+                    __builder.AddContent(127, cryptoItem["unit"]);
                     __builder.CloseElement();
                     __builder.AddMarkupContent(128, "\r\n                                ");
                     __builder.OpenElement(129, "p");
                     __builder.AddAttribute(130, "class", "card-text");
                     __builder.AddMarkupContent(132, "<i class=\"fas fa-chart-line\"></i> تغییر: ");
-                    __builder.AddContent(133, item4["change_percent"]);
+                    __builder.AddContent(133, cryptoItem["change_percent"]);
                     __builder.AddMarkupContent(134, "%\r\n                                ");
                     __builder.CloseElement();
                     __builder.CloseElement();

@@ -16,7 +16,7 @@ namespace SynoTia.Components.Expaction
         /// Used directly as the CSS display value: "none" hides the container and any other value
         /// shows it.
         /// </summary>
-        private string NameShwo = "none";
+        private string displayStyle = "none";
         private bool isVisible = false;
         /// <summary>
         /// Seconds shown in the countdown; reset to 3 on every Show.
@@ -38,7 +38,7 @@ namespace SynoTia.Components.Expaction
             __builder.AddMarkupContent(0, "<link href=\"/css/styles.css\" rel=\"stylesheet\">\r\n");
             __builder.OpenElement(1, "div");
             __builder.AddAttribute(2, "class", "toast-container position-fixed bottom-0 end-0 p-3");
-            __builder.AddAttribute(3, "style", "z-index:10000;text-align:right;display:" + NameShwo);
+            __builder.AddAttribute(3, "style", "z-index:10000;text-align:right;display:" + displayStyle);
             __builder.OpenElement(5, "div");
             __builder.AddAttribute(6, "id", "liveToast");
             __builder.AddAttribute(7, "class", "toast " + (isVisible ? "show" : ""));
@@ -73,7 +73,7 @@ namespace SynoTia.Components.Expaction
             Message = message;
             ImageUrl = imageUrl;
             isVisible = true;
-            NameShwo = "black";
+            displayStyle = "black";
             timeLeft = 3;
 
             StateHasChanged(); // برای رندر شدن فوری
@@ -98,7 +98,7 @@ namespace SynoTia.Components.Expaction
             Task.Delay(3000).ContinueWith(_ =>
             {
                 if (shown != showCount) return;
-                NameShwo = "none";
+                displayStyle = "none";
                 isVisible = false;
 
 
