@@ -151,9 +151,7 @@ namespace SynoTia.Components.Identity
                 // always true here.
                 if (!string.IsNullOrEmpty(registerUserSendViewModel.Code))
                 {
-                    var response = registerUserSendViewModel;
-
-                    var json = Newtonsoft.Json.JsonConvert.SerializeObject(response);
+                    var json = Newtonsoft.Json.JsonConvert.SerializeObject(registerUserSendViewModel);
                     var data = new StringContent(json, System.Text.Encoding.UTF8, "application/json");
                     var url = "VerifayCode";
                     HttpResponseMessage result = await HttpClient.PostAsync(url, data);
@@ -171,19 +169,19 @@ namespace SynoTia.Components.Identity
                         return;
                     }
 
-                    var JtoToken = token.Token;
+                    var jwt = token.Token;
                     var handler = new JwtSecurityTokenHandler();
                     // ReadToken throws on a string that is not a JWT, which lands in the catch. A
                     // token that parses but is not a JwtSecurityToken returns here with no
                     // message.
-                    if (handler.ReadToken(JtoToken) is not JwtSecurityToken jwtSecurityToken) return;
+                    if (handler.ReadToken(jwt) is not JwtSecurityToken jwtSecurityToken) return;
                     // If the token has no "UserID" claim, FirstOrDefault yields null and .Value
                     // throws. That also ends in the catch with the invalid-code message.
-                    var userIdm = jwtSecurityToken.Claims.FirstOrDefault(claim => claim.Type == "UserID").Value;
+                    var userId = jwtSecurityToken.Claims.FirstOrDefault(claim => claim.Type == "UserID").Value;
 
-                    var add = new UserBasicDetail
+                    var basicDetail = new UserBasicDetail
                     {
-                        UserID = Convert.ToInt32(userIdm),
+                        UserID = Convert.ToInt32(userId),
 
                         Email = registerUserSendViewModel.Phone
                     };
@@ -191,8 +189,8 @@ namespace SynoTia.Components.Identity
                     // The token is written to local storage and to the session before the
                     // authentication state is refreshed. This order lets the provider see the new
                     // token when it recomputes the user.
-                    await StorageService.SetItemAsync("Token", JtoToken ?? "");
-                    UserSeessionDTo.Token = JtoToken;
+                    await StorageService.SetItemAsync("Token", jwt ?? "");
+                    UserSeessionDTo.Token = jwt;
                     await ((CustomAuthenticationStateProvider)authStateProvider).UpdateAuthenticationState();
                  
 
