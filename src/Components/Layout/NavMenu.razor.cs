@@ -94,7 +94,7 @@ namespace SynoTia.Components.Layout
 
                 // Read from the shared session, which GetTokenAsync fills from the token claim; it
                 // stays at its prior value if no token has been read.
-                int user_id = SynoTia.Services.DTOs.UserSeessionDTo.UserID;
+                int user_id = UserSeessionDTo.UserID;
 
                 var content = new MultipartFormDataContent();
                 // The limit passed here makes the read throw past 5 MB; the await using disposes
@@ -242,11 +242,11 @@ namespace SynoTia.Components.Layout
                     string userID = jwt.Claims.FirstOrDefault(u => u.Type == "UserID").Value;
                     UserSeessionDTo.UserID = Convert.ToInt32(userID);
 
-                    var _userDb = await HttpClient.GetFromJsonAsync<User>("GetUserID/" + userID);
+                    var userDb = await HttpClient.GetFromJsonAsync<User>("GetUserID/" + userID);
 
                     // A null response becomes an empty user so the property reads below cannot
                     // fail.
-                    _user = _userDb ?? new User();
+                    _user = userDb ?? new User();
 
                     var balance = await HttpClient.GetFromJsonAsync<decimal>("GetBalanceWallet/" + userID);
 
