@@ -34,9 +34,9 @@ namespace SynoTia.Components.ChatApps
                     __builder.OpenElement(2, "li");
                     // The lambda captures the loop variable, and each iteration of foreach gets
                     // its own copy in C#, so every item navigates for its own friendship.
-                    __builder.AddAttribute(3, "onclick", Microsoft.AspNetCore.Components.EventCallback.Factory.Create(this, () =>
+                    __builder.AddAttribute(3, "onclick", EventCallback.Factory.Create(this, () =>
                     {
-                        ToNivtive(friend);
+                        OpenChat(friend);
                     }));
                     // The displayed name always comes from the Friend side of the record, even
                     // when the current user is on that side.
@@ -55,7 +55,7 @@ namespace SynoTia.Components.ChatApps
 
         protected override async Task OnInitializedAsync()
         {
-            // The user id is read once at init and reused by ToNivtive to decide which side of the
+            // The user id is read once at init and reused by OpenChat to decide which side of the
             // friendship is the other person.
             userID = UserSeessionDTo.UserID;
             var friends = await HttpClient.GetFromJsonAsync<List<UserFriend>>($"friends/{userID}");
@@ -69,15 +69,15 @@ namespace SynoTia.Components.ChatApps
         /// A friendship can store the current user on either side; the chat route always takes the
         /// other side's id. If neither side matches, nothing happens.
         /// </summary>
-        public void ToNivtive(UserFriend user)
+        public void OpenChat(UserFriend friendship)
         {
-            if (user.UserId == userID)
+            if (friendship.UserId == userID)
             {
-                this.NavigationManager.NavigateTo($"/chat/{user.FriendId}", false);
+                this.NavigationManager.NavigateTo($"/chat/{friendship.FriendId}", false);
             }
-            else if (user.FriendId == userID)
+            else if (friendship.FriendId == userID)
             {
-                this.NavigationManager.NavigateTo($"/chat/{user.UserId}", false);
+                this.NavigationManager.NavigateTo($"/chat/{friendship.UserId}", false);
             }
         }
     }
