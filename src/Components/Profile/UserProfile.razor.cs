@@ -61,8 +61,8 @@ public class UserProfile : AppComponnetBase
         {
             // A null body is replaced by an empty User, so rendering never reads a null model. If
             // the request throws, the previous model stays as it was.
-            var obj = await HttpClient.GetFromJsonAsync<User>(requestUri: $"GetUserID/{userModel.UserID}");
-            userModel = obj ?? new User();
+            var user = await HttpClient.GetFromJsonAsync<User>(requestUri: $"GetUserID/{userModel.UserID}");
+            userModel = user ?? new User();
         }
         catch { }
         // Rendering is queued through InvokeAsync so it runs on the renderer's context, whichever

@@ -126,12 +126,12 @@ namespace SynoTia.Components.SplashScreen
         /// Stays false until no marker file is found. While it is false only the doctype renders,
         /// which covers the redirect to /home.
         /// </summary>
-        private bool isLod;
+        private bool showOnboarding;
 
         protected override void BuildRenderTree(RenderTreeBuilder builder)
         {
             builder.AddMarkupContent(0, "<!DOCTYPE html>\n");
-            if (isLod)
+            if (showOnboarding)
             {
                 builder.OpenElement(1, "html");
                 builder.AddAttribute(2, "lang", "fa");
@@ -172,7 +172,7 @@ namespace SynoTia.Components.SplashScreen
         {
             try
             {
-                isLod = false;
+                showOnboarding = false;
                 // Only the existence of this file records that onboarding was seen, not its
                 // content.
                 string name = Path.Combine(Microsoft.Maui.Storage.FileSystem.Current.AppDataDirectory, "zenratixFileName.txt");
@@ -184,7 +184,7 @@ namespace SynoTia.Components.SplashScreen
                 }
                 else
                 {
-                    isLod = true;
+                    showOnboarding = true;
                 }
             }
             catch (Exception ex)
