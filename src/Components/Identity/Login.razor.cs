@@ -80,7 +80,7 @@ namespace SynoTia.Components.Identity
                     StyleSend = "display:none";
                     StylePassword = "display:block";
                     SuccessMessage = "کد با موفقیت ارسال شد!";
-                    etk.Show(SuccessMessage);
+                    toast.Show(SuccessMessage);
                 }
                 else
                 {
@@ -142,7 +142,7 @@ namespace SynoTia.Components.Identity
                 if (string.IsNullOrEmpty(registerUserSendViewModel.Code) || registerUserSendViewModel.Code.Length != 4)
                 {
                     ErrorMessage = "لطفا کد تایید را وارد کنید";
-                    etk.Show(ErrorMessage);
+                    toast.Show(ErrorMessage);
                     await InvokeAsync(StateHasChanged);
                     return; // جلوگیری از ادامه اجرا
                 }
@@ -151,9 +151,7 @@ namespace SynoTia.Components.Identity
                 // always true here.
                 if (!string.IsNullOrEmpty(registerUserSendViewModel.Code))
                 {
-                    var response = registerUserSendViewModel;
-
-                    var json = Newtonsoft.Json.JsonConvert.SerializeObject(response);
+                    var json = Newtonsoft.Json.JsonConvert.SerializeObject(registerUserSendViewModel);
                     var data = new StringContent(json, System.Text.Encoding.UTF8, "application/json");
                     var url = "VerifayCode";
                     HttpResponseMessage result = await HttpClient.PostAsync(url, data);
@@ -167,23 +165,23 @@ namespace SynoTia.Components.Identity
                     if (token.Token == null)
                     {
                         ErrorMessage = "کد تایید صحیح نمی باشد";
-                        etk.Show(ErrorMessage);
+                        toast.Show(ErrorMessage);
                         return;
                     }
 
-                    var JtoToken = token.Token;
+                    var jwt = token.Token;
                     var handler = new JwtSecurityTokenHandler();
                     // ReadToken throws on a string that is not a JWT, which lands in the catch. A
                     // token that parses but is not a JwtSecurityToken returns here with no
                     // message.
-                    if (handler.ReadToken(JtoToken) is not JwtSecurityToken jwtSecurityToken) return;
+                    if (handler.ReadToken(jwt) is not JwtSecurityToken jwtSecurityToken) return;
                     // If the token has no "UserID" claim, FirstOrDefault yields null and .Value
                     // throws. That also ends in the catch with the invalid-code message.
-                    var userIdm = jwtSecurityToken.Claims.FirstOrDefault(claim => claim.Type == "UserID").Value;
+                    var userId = jwtSecurityToken.Claims.FirstOrDefault(claim => claim.Type == "UserID").Value;
 
-                    var add = new UserBasicDetail
+                    var basicDetail = new UserBasicDetail
                     {
-                        UserID = Convert.ToInt32(userIdm),
+                        UserID = Convert.ToInt32(userId),
 
                         Email = registerUserSendViewModel.Phone
                     };
@@ -191,8 +189,8 @@ namespace SynoTia.Components.Identity
                     // The token is written to local storage and to the session before the
                     // authentication state is refreshed. This order lets the provider see the new
                     // token when it recomputes the user.
-                    await StorageService.SetItemAsync("Token", JtoToken ?? "");
-                    UserSeessionDTo.Token = JtoToken;
+                    await StorageService.SetItemAsync("Token", jwt ?? "");
+                    UserSeessionDTo.Token = jwt;
                     await ((CustomAuthenticationStateProvider)authStateProvider).UpdateAuthenticationState();
                  
 
@@ -204,7 +202,7 @@ namespace SynoTia.Components.Identity
             catch
             {
                 ErrorMessage = "کد تایید صحیح نمی باشد!";
-                etk.Show(ErrorMessage);
+                toast.Show(ErrorMessage);
             }
 
             // This runs after the catch so that the error text set there is rendered.
@@ -219,9 +217,9 @@ namespace SynoTia.Components.Identity
         protected override void BuildRenderTree(RenderTreeBuilder builder)
         {
             builder.OpenComponent<Toast>(0);
-            // etk is only assigned after the first render. SendCode and DoSignIn call it from
+            // toast is only assigned after the first render. SendCode and DoSignIn call it from
             // click handlers, which can only fire once that render has happened.
-            builder.AddComponentReferenceCapture(1, component => etk = (Toast)component);
+            builder.AddComponentReferenceCapture(1, component => toast = (Toast)component);
             builder.CloseComponent();
             builder.AddMarkupContent(2, "\r\n<header class=\"default heade-sticky\"><div class=\"un-title-page go-back\"><a href=\"/\" class=\"icon visited\"><i class=\"ri-arrow-drop-right-line\"></i></a>\r\n<h1></h1></div>\r\n<div class=\"un-block-right\"><a href=\"/\" class=\"btn nav-link text-primary size-14 weight-500 pe-0 visited\">برگشت به صحفه ای اصلی</a></div></header>\r\n");
 

@@ -68,7 +68,7 @@ namespace SynoTia.Components.Layout
             if (SelectedFile == null)
             {
                 UploadMessage = "هیچ استوری انتخاب نشده است.";
-                etk.Show(UploadMessage, "");
+                toast.Show(UploadMessage, "");
                 return;
             }
 
@@ -77,7 +77,7 @@ namespace SynoTia.Components.Layout
             if (SelectedFile.Size > MaxFileSize)
             {
                 UploadMessage = "حجم استوری بیشتر از حد مجاز (5 مگابایت) است.";
-                etk.Show(UploadMessage, "");
+                toast.Show(UploadMessage, "");
                 return;
             }
 
@@ -88,13 +88,13 @@ namespace SynoTia.Components.Layout
                 // upload here.
                 if (_user.FullName == null || _user.FullName == "")
                 {
-                    etk.Show("پروفایل و نام کاربری شما خالی میباشد", "");
+                    toast.Show("پروفایل و نام کاربری شما خالی میباشد", "");
                     return;
                 }
 
                 // Read from the shared session, which GetTokenAsync fills from the token claim; it
                 // stays at its prior value if no token has been read.
-                int user_id = SynoTia.Services.DTOs.UserSeessionDTo.UserID;
+                int user_id = UserSeessionDTo.UserID;
 
                 var content = new MultipartFormDataContent();
                 // The limit passed here makes the read throw past 5 MB; the await using disposes
@@ -117,7 +117,7 @@ namespace SynoTia.Components.Layout
                 {
                     UploadMessage = "استوری با موفقیت آپلود شد!";
 
-                    etk.Show(UploadMessage, "");
+                    toast.Show(UploadMessage, "");
 
                 }
                 else
@@ -125,13 +125,13 @@ namespace SynoTia.Components.Layout
                     // A failed status shows the raw status code and response body to the user.
                     var error = await response.Content.ReadAsStringAsync();
                     UploadMessage = $"خطا: {response.StatusCode} - {error}";
-                    etk.Show(UploadMessage, "");
+                    toast.Show(UploadMessage, "");
                 }
             }
             catch (Exception ex)
             {
                 UploadMessage = "خطا در ارسال فایل: " + ex.Message;
-                etk.Show(UploadMessage, "");
+                toast.Show(UploadMessage, "");
             }
         }
 
@@ -242,11 +242,11 @@ namespace SynoTia.Components.Layout
                     string userID = jwt.Claims.FirstOrDefault(u => u.Type == "UserID").Value;
                     UserSeessionDTo.UserID = Convert.ToInt32(userID);
 
-                    var _userDb = await HttpClient.GetFromJsonAsync<User>("GetUserID/" + userID);
+                    var userDb = await HttpClient.GetFromJsonAsync<User>("GetUserID/" + userID);
 
                     // A null response becomes an empty user so the property reads below cannot
                     // fail.
-                    _user = _userDb ?? new User();
+                    _user = userDb ?? new User();
 
                     var balance = await HttpClient.GetFromJsonAsync<decimal>("GetBalanceWallet/" + userID);
 
@@ -278,7 +278,7 @@ namespace SynoTia.Components.Layout
         protected override void BuildRenderTree(RenderTreeBuilder builder)
         {
             builder.OpenComponent<Toast>(0);
-            builder.AddComponentReferenceCapture(1, toast => etk = (Toast)toast);
+            builder.AddComponentReferenceCapture(1, component => toast = (Toast)component);
             builder.CloseComponent();
             builder.AddMarkupContent(2, "\r\n\r\n");
 
