@@ -231,10 +231,9 @@ namespace SynoTia.Components.Pages.Convertor
                 // The storage permission is requested before anything else. When it is denied, the
                 // method stops with an alert and does nothing with imageData. When it is granted,
                 // the user only gets the notice below.
-                var status = await Microsoft.Maui.ApplicationModel.Permissions
-                    .RequestAsync<Microsoft.Maui.ApplicationModel.Permissions.StorageWrite>();
+                var status = await Permissions.RequestAsync<Permissions.StorageWrite>();
 
-                if (status != Microsoft.Maui.ApplicationModel.PermissionStatus.Granted)
+                if (status != PermissionStatus.Granted)
                 {
                     await JS.InvokeVoidAsync("alert", "ذخیره فایل مجاز نیست.");
                     return;

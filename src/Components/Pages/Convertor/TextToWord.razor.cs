@@ -16,10 +16,10 @@ public partial class TextToWord : AppComponnetBase, IDisposable
 {
     [Inject]
     IJSRuntime JS { get; set; }
-    private Microsoft.JSInterop.DotNetObjectReference<TextToWord> dotNetRef;
+    private DotNetObjectReference<TextToWord> dotNetRef;
     protected override void OnInitialized()
     {
-        dotNetRef = Microsoft.JSInterop.DotNetObjectReference.Create(this);
+        dotNetRef = DotNetObjectReference.Create(this);
     }
 
     protected override async Task OnAfterRenderAsync(bool firstRender)

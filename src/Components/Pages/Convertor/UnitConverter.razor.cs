@@ -13,7 +13,7 @@ namespace SynoTia.Components.Pages.Convertor
     /// Renders inside the FooterHasNoHeader layout, which is why this page draws its own header.
     /// </summary>
     [Layout(typeof(FooterHasNoHeader))]
-    [Microsoft.AspNetCore.Components.RouteAttribute("/UnitConverter")]
+    [Route("/UnitConverter")]
     public class UnitConverter : AppComponnetBase
     {
         /// <summary>
@@ -296,7 +296,7 @@ namespace SynoTia.Components.Pages.Convertor
             // The double is rendered without rounding or formatting. For example, 1 km/h to m/s
             // shows 0.2777777777777778, and very small or large results such as eV values can
             // appear in exponent form.
-            builder.AddContent(66, (object)resultValue);
+            builder.AddContent(66, resultValue);
             builder.CloseElement();
             builder.OpenElement(67, "span");
             builder.AddAttribute(68, "class", "result-unit");

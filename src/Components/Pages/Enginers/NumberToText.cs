@@ -60,7 +60,7 @@ public class NumberToText : AppComponnetBase
         __builder.AddAttribute(16, "type", "number");
         // oninput instead of onchange, so conversion happens while typing and not only when focus
         // leaves the field.
-        __builder.AddAttribute(17, "oninput", Microsoft.AspNetCore.Components.EventCallback.Factory.Create<Microsoft.AspNetCore.Components.ChangeEventArgs>(this, ConvertToWords));
+        __builder.AddAttribute(17, "oninput", EventCallback.Factory.Create<ChangeEventArgs>(this, ConvertToWords));
         __builder.AddAttribute(18, "class", "glass-input");
         __builder.AddAttribute(19, "id", "numberInput");
         __builder.AddAttribute(20, "placeholder", "مثال: ۱۲۳۴");
@@ -82,7 +82,7 @@ public class NumberToText : AppComponnetBase
 
         __builder.OpenElement(28, "button");
         __builder.AddAttribute(29, "class", "glass-copy-btn");
-        __builder.AddAttribute(30, "onclick", Microsoft.AspNetCore.Components.EventCallback.Factory.Create<Microsoft.AspNetCore.Components.Web.MouseEventArgs>(this, CopyToClipboard));
+        __builder.AddAttribute(30, "onclick", EventCallback.Factory.Create<Microsoft.AspNetCore.Components.Web.MouseEventArgs>(this, CopyToClipboard));
         // The copy button is hidden, not removed, while OutputText holds either the initial prompt
         // or the empty-input message. Any change to those two literals in the field initializer or
         // in ConvertToWords must be mirrored here.
