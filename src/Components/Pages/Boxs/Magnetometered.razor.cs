@@ -26,8 +26,7 @@ namespace SynoTia.Components.Pages.Boxs
                 await Task.Delay(1000); // صبر برای پایداری سنسور
                 // The baseline is measured once per start; moving the phone near metal before
                 // starting shifts every later percentage.
-                var baseline = await GetMagneticFieldStrength(); // اندازه‌گیری اولیه
-                baselineFieldStrength = baseline;
+                baselineFieldStrength = await GetMagneticFieldStrength(); // اندازه‌گیری اولیه
 
                 // Subscribed only after the baseline read has stopped the sensor, so the two
                 // handlers never share a start.

@@ -89,7 +89,7 @@ public partial class TextToWord : AppComponnetBase, IDisposable
 
         try
         {
-            var blob = await JS.InvokeAsync<object>(
+            await JS.InvokeAsync<object>(
                 "convertTextToWord",
                 text,
                 fontSize,

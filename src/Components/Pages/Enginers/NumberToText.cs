@@ -146,8 +146,7 @@ public class NumberToText : AppComponnetBase
             // The conversion lives in the inline script added by BuildRenderTree, so this call
             // depends on that script block having been rendered and run first. The string is
             // passed unchanged and parsed on the script side.
-            var result = await JS.InvokeAsync<string>("numberToPersianWords", input);
-            OutputText = result;
+            OutputText = await JS.InvokeAsync<string>("numberToPersianWords", input);
         }
         else
         {

@@ -177,11 +177,9 @@ namespace SynoTia.Components.Pages.Images
                 await JS.InvokeVoidAsync("eval", "document.getElementById('progressSection').style.display = 'block';");
 
                 // استفاده از JS Canvas API برای فشرده‌سازی
-                var compressedDataUrl = await JS.InvokeAsync<string?>("compressImageInJS");
-
                 // The result type is declared nullable, but the null-forgiving Split below expects
                 // the script to have resolved with a string.
-                CompressedImageUrl = compressedDataUrl;
+                CompressedImageUrl = await JS.InvokeAsync<string?>("compressImageInJS");
                 // The data URL has the form "data:image/jpeg;base64,<payload>", so the part after
                 // the first comma is the raw JPEG encoded as base64. If the script rejects, the
                 // await above throws first and the previous CompressedImageBytes stay as they
