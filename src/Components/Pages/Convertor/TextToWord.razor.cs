@@ -132,7 +132,7 @@ public partial class TextToWord : AppComponnetBase, IDisposable
 
             // Braces are doubled because this is an interpolated string, and a fontSize of "12"
             // becomes 12pt.
-            string style = $@"<!DOCTYPE html>
+            string htmlDocument = $@"<!DOCTYPE html>
 <html>
 <head>
     <meta charset=""UTF-8"">
@@ -160,7 +160,7 @@ public partial class TextToWord : AppComponnetBase, IDisposable
 </body>
 </html>";
 
-            var bytes = Encoding.UTF8.GetBytes(style);
+            var bytes = Encoding.UTF8.GetBytes(htmlDocument);
             await DeviceStorage.SaveAsync(fileName, bytes);
             await JS.InvokeVoidAsync("eval", "document.getElementById('wordStatus').innerText = 'ذخیره شد'");
         }
