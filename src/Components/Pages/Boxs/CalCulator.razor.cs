@@ -63,4 +63,3 @@ namespace SynoTia.Components.Pages.Boxs
         }
     }
 }
-#pragma warning restore 1591
