@@ -16,10 +16,10 @@ public partial class TextToWord : AppComponnetBase, IDisposable
 {
     [Inject]
     IJSRuntime JS { get; set; }
-    private Microsoft.JSInterop.DotNetObjectReference<TextToWord> dotNetRef;
+    private DotNetObjectReference<TextToWord> dotNetRef;
     protected override void OnInitialized()
     {
-        dotNetRef = Microsoft.JSInterop.DotNetObjectReference.Create(this);
+        dotNetRef = DotNetObjectReference.Create(this);
     }
 
     protected override async Task OnAfterRenderAsync(bool firstRender)
@@ -89,7 +89,7 @@ public partial class TextToWord : AppComponnetBase, IDisposable
 
         try
         {
-            var blob = await JS.InvokeAsync<object>(
+            await JS.InvokeAsync<object>(
                 "convertTextToWord",
                 text,
                 fontSize,
@@ -132,7 +132,7 @@ public partial class TextToWord : AppComponnetBase, IDisposable
 
             // Braces are doubled because this is an interpolated string, and a fontSize of "12"
             // becomes 12pt.
-            string style = $@"<!DOCTYPE html>
+            string htmlDocument = $@"<!DOCTYPE html>
 <html>
 <head>
     <meta charset=""UTF-8"">
@@ -160,7 +160,7 @@ public partial class TextToWord : AppComponnetBase, IDisposable
 </body>
 </html>";
 
-            var bytes = Encoding.UTF8.GetBytes(style);
+            var bytes = Encoding.UTF8.GetBytes(htmlDocument);
             await DeviceStorage.SaveAsync(fileName, bytes);
             await JS.InvokeVoidAsync("eval", "document.getElementById('wordStatus').innerText = 'ذخیره شد'");
         }
